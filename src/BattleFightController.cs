@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BattleFightController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class CustomizeCategoryClick : MonoBehaviour {
+	
+	void OnClick() 
+	{
+		CustomizeController customizeController = GameObject.Find("CustomizeController").GetComponent<CustomizeController>();
+		int category = 0;
+		string val = gameObject.name.Substring(8);
+		switch(val)
+		{
+			case "SuitButton":
+				category = 0;
+				break;
+			case "SpiritButton":
+				category = 1;
+				break;
+			case "MountButton":
+				category = 2;
+				break;
+			case "PetButton":
+				category = 3;
+				break;
+		}
+		customizeController.categoryClick(category);
+	}
+}

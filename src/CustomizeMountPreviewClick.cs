@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CustomizeMountPreviewClick : MonoBehaviour {
+	
+	void OnClick() 
+	{
+		CustomizeController customizeController = GameObject.Find("CustomizeController").GetComponent<CustomizeController>();
+		string mountString = transform.parent.gameObject.name.Substring(14);
+		int mountIndex = int.Parse(mountString);
+		customizeController.mountPreviewClick(mountIndex);
+	}
+}

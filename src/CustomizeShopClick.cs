@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CustomizeShopClick : MonoBehaviour {
+	
+	void OnClick() 
+	{
+		CustomizeController customizeController = GameObject.Find("CustomizeController").GetComponent<CustomizeController>();
+		customizeController.shopClick();
+		
+	}
+}

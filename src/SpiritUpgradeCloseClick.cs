@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpiritUpgradeCloseClick : MonoBehaviour {
+	void OnClick() {
+		SpiritUpgradeController spiritUpgradeController = GameObject.Find("SpiritUpgradeController").GetComponent<SpiritUpgradeController>();
+		spiritUpgradeController.closeClick();
+	}
+}
