@@ -522,7 +522,7 @@ public class ViewController : MonoBehaviour {
 			GameObject battlePauseController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"BattlePauseController","Prefab/Controller/BattlePauseController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 			BattleController controller = battleController.GetComponent<BattleController>();
 			
-			controller.startBattle();
+			controller.startBattle(false,0);
 		}
 	}
 	

@@ -1,0 +1,7 @@
+// Kind of area in the reference data
+public enum AreaType
+{
+	kAreaTypeBlank,
+	kAreaTypeNormal,
+	kAreaTypeEvent
+}

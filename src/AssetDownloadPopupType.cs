@@ -1,0 +1,11 @@
+// Popups of the asset download screen
+public enum AssetDownloadPopupType
+{
+	AssetDownloadPopupTypeFirstTime,
+	AssetDownloadPopupTypeSubsequentTime,
+	AssetDownloadPopupTypeNewVersion,
+	AssetDownloadPopupTypeTandC,
+	AssetDownloadPopupTypeFacebookErr,
+	AssetDownloadPopupTypeFacebookExist,
+	AssetDownloadPopupTypeShard
+}

@@ -1,0 +1,14 @@
+// Phases of a battle, in the order they happen
+public enum BattleState
+{
+	A_BEFORE_PUZZLE,
+	B_PUZZLE_PHASE,
+	C_CLEAR_SPECIAL_GEMS,
+	D_DRAIN_DAMAGE,
+	E_DRAIN_COMPLETE,
+	F_ACTION_STAGE_PHASE,
+	G_ACTION_STAGE_SPAWN_END,
+	H_ACTION_BONUS_PHASE,
+	I_CLEAR_SPIRITS,
+	J_BATTLE_END
+}

@@ -1,0 +1,9 @@
+// Kinds of creature
+public enum CreatureType
+{
+	kCreatureTypeBlank,
+	kCreatureTypeNormal,
+	kCreatureTypeGuardian,
+	kCreatureTypeBoss,
+	kCreatureTypeBonus
+}

@@ -1,0 +1,7 @@
+// Blank = not owned
+public enum EquipStatus
+{
+	kEquipStatusBlank,
+	kEquipStatusEquip,
+	kEquipStatusUnequip
+}

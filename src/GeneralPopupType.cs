@@ -1,0 +1,8 @@
+// Kinds of general popup
+public enum GeneralPopupType
+{
+	GeneralPopupTypeGeneral,
+	GeneralPopupTypeQuit,
+	GeneralPopupTypeShard,
+	GeneralPopupTypeBuyConfirmation
+}

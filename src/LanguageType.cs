@@ -1,0 +1,9 @@
+// Languages of the game
+public enum LanguageType
+{
+	kLanguageTypeEnglish,
+	kLanguageTypeThai,
+	kLanguageTypeBahasa,
+	kLanguageTypeChinese,
+	kLanguageTypeArabic
+}

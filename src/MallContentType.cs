@@ -1,0 +1,8 @@
+// Tabs of the item mall
+public enum MallContentType
+{
+	MallContentTypeShard,
+	MallContentTypeZel,
+	MallContentTypeMana,
+	MallContentTypeMysteryBox
+}

@@ -1,0 +1,9 @@
+// Element of a mount's skill
+public enum MountSkillType
+{
+	kMountSkillTypeNormal,
+	kMountSkillTypeFire,
+	kMountSkillTypeEarth,
+	kMountSkillTypeWater,
+	kMountSkillTypeWind
+}

@@ -1,0 +1,6 @@
+// Blank = no pet
+public enum PetType
+{
+	kPetTypeBlank,
+	kPetTypeNormal
+}

@@ -1,0 +1,7 @@
+// Main or side quest
+public enum QuestType
+{
+	kQuestTypeBlank,
+	kQuestTypeMain,
+	kQuestTypeSub
+}

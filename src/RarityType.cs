@@ -1,0 +1,7 @@
+// Rarity of a suit, mount or pet
+public enum RarityType
+{
+	kRarityTypeNormal,
+	kRarityTypeRare,
+	kRarityTypeEpic
+}

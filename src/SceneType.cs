@@ -1,0 +1,8 @@
+// Layers of a dialogue scene
+public enum SceneType
+{
+	kSceneTypeBlank,
+	kSceneTypeBg,
+	kSceneTypeFgStatic,
+	kSceneTypeFgAnimation
+}

@@ -1,0 +1,7 @@
+// A pet the player owns (dynamic data)
+public class ServerDynPet
+{
+	public string petID;
+	public string petRefID;
+	public string equipStatus;
+}

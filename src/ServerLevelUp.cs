@@ -1,0 +1,7 @@
+// A row of the reference data's RefLevelUp table
+public class ServerLevelUp
+{
+	public string levelRefID;
+	public string quantityRequired;
+	public string zelRequired;
+}

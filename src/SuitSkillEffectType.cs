@@ -1,0 +1,6 @@
+// What a suit skill does
+public enum SuitSkillEffectType
+{
+	kSuitSkillEffectTypeBlank,
+	kSuitSkillEffectTypeGemAttack
+}

@@ -1,0 +1,33 @@
+// Steps of the tutorial, in order
+public enum TutorialProgressStatus
+{
+	kTutorialProgressStatusBlank,
+	kTutorialProgressStatusStartFirstBattle,
+	kTutorialProgressStatusStartDuringBattleFirstTap,
+	kTutorialProgressStatusEndDuringBattleFirstTap,
+	kTutorialProgressStatusStartFirstActionPhase,
+	kTutorialProgressStatusFirstActionPhaseBoss,
+	kTutorialProgressStatusFirstActionPhaseBossFire,
+	kTutorialProgressStatusFirstActionPhaseBossEarth,
+	kTutorialProgressStatusFirstActionPhaseBossWater,
+	kTutorialProgressStatusFirstActionPhaseBossWind,
+	kTutorialProgressStatusEndBattleSpiritChargeTutorial,
+	kTutorialProgressStatusEndFirstBattle,
+	kTutorialProgressStatusEndFirstBattle2,
+	kTutorialProgressStatusSpirit,
+	kTutorialProgressStatusSpiritSlotClick,
+	kTutorialProgressStatusSpiritUpgradeClick,
+	kTutorialProgressStatusSpiritMaterial,
+	kTutorialProgressStatusSpiritMaterialClick,
+	kTutorialProgressStatusSpiritMaterial2,
+	kTutorialProgressStatusSpiritMaterial3,
+	kTutorialProgressStatusSpiritUpgradeClick2,
+	kTutorialProgressStatusSpiritUpgrade2,
+	kTutorialProgressStatusMysteryBox,
+	kTutorialProgressStatusMysteryBoxClick,
+	kTutorialProgressStatusMysteryBoxOpen,
+	kTutorialProgressStatusMysteryBoxOpen2,
+	kTutorialProgressStatusMysteryBoxOpen3,
+	kTutorialProgressStatusMysteryBoxOpen4,
+	kTutorialProgressStatusComplete
+}

@@ -1,0 +1,9 @@
+// Stages of the tutorial, in order
+public enum TutorialStatus
+{
+	kTutorialStatusBlank,
+	kTutorialStatusStart,
+	kTutorialStatusSpirit,
+	kTutorialStatusMysteryBox,
+	kTutorialStatusComplete
+}

@@ -1,0 +1,6 @@
+// Whether a quest unlocks its spirit
+public enum UnlockSpiritType
+{
+	kUnlockSpiritTypeBlank,
+	kUnlockSpiritTypeUnlock
+}

@@ -1,0 +1,90 @@
+// Stand-in for Prime31's Facebook plugin, as the game calls it: FacebookCombo, Facebook, FacebookManager
+// and P31Error (global namespace in the plugin version used), Prime31.HTTPVerb and Prime31.Json.
+// No Facebook here: it never logs in, so its calls end in the failure events the game handles.
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+public class P31Error
+{
+	public string message;
+
+	public P31Error(string aMessage)
+	{
+		message = aMessage;
+	}
+
+	public override string ToString()
+	{
+		return message;
+	}
+}
+
+public static class FacebookManager
+{
+	public static event Action sessionOpenedEvent;
+	public static event Action<P31Error> loginFailedEvent;
+	public static event Action<string> dialogCompletedWithUrlEvent;
+	public static event Action<P31Error> dialogFailedEvent;
+
+	internal static void loginFailed(P31Error aError)
+	{
+		if (loginFailedEvent != null)
+			loginFailedEvent(aError);
+	}
+
+	internal static void dialogFailed(P31Error aError)
+	{
+		if (dialogFailedEvent != null)
+			dialogFailedEvent(aError);
+	}
+}
+
+public static class FacebookCombo
+{
+	// nothing to set up without Facebook
+	public static void init()
+	{
+	}
+
+	public static bool isSessionValid()
+	{
+		return false;
+	}
+
+	public static void loginWithReadPermissions(string[] aPermissions)
+	{
+		FacebookManager.loginFailed(new P31Error("Facebook is not available"));
+	}
+
+	public static void showDialog(string aDialogType, Dictionary<string, object> aOptions)
+	{
+		FacebookManager.dialogFailed(new P31Error("Facebook is not available"));
+	}
+}
+
+public class Facebook
+{
+	public static Facebook instance = new Facebook();
+
+	// answers the handler with an error and no result
+	public void graphRequest(string aPath, Prime31.HTTPVerb aVerb, Action<string, object> aCompletionHandler)
+	{
+		aCompletionHandler("Facebook is not available", null);
+	}
+}
+
+namespace Prime31
+{
+	public enum HTTPVerb { GET }
+
+	public static class Json
+	{
+		public static bool useSimpleJson;
+
+		public static string encode(object aObject)
+		{
+			return JsonConvert.SerializeObject(aObject);
+		}
+	}
+}
