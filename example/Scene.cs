@@ -14,9 +14,7 @@ public static class Scene
 	{
 		stop();
 		Engine.reset(Path.Combine(aDataPath, "device"));
-		server = new GameServer(Path.Combine(aDataPath, "server"));
-		server.start();
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.getPort());
+		startServer(Path.Combine(aDataPath, "server"));
 		Engine.loadScene(build);
 	}
 
@@ -51,6 +49,14 @@ public static class Scene
 		}
 
 		add("ViewController", null, typeof(ViewController));
+	}
+
+	// the server stand-in on this machine, and the standard proxy setting pointing the game's URLs at it
+	public static void startServer(string aFolder)
+	{
+		server = new GameServer(aFolder);
+		server.start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.getPort());
 	}
 
 	public static void stop()

@@ -17,7 +17,7 @@ public class AssetDownloadCSVReader : MonoBehaviour {
 	void Awake(){
 		textDict = new Dictionary<string, string[]>();
 		labelKeyDict = new Dictionary<UILabel, string>();
-		foreach(string line in Resources.LoadText("CSV/AssetDownloadText").Split('\n')){
+		foreach(string line in ((TextAsset)Resources.Load("CSV/AssetDownloadText")).text.Split('\n')){
 			string trimmed = line.TrimEnd('\r');
 			if(trimmed == string.Empty || trimmed.StartsWith("#")){
 				continue;

@@ -1111,7 +1111,7 @@ public class ViewController : MonoBehaviour {
 	
 	public void showSettingPopup(){
 		GameObject popup = commonScreenObject.createPrefab(GameObject.Find("Anchor_front"), "Panel_SettingsPopup", "Prefab/Popup/Panel_SettingsPopup",new Vector3(0,900,0),new Vector3(1f,1f,1f));
-		GameObject controller = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"SettingsPopupController","Prefab/Controller/SettingsPopupController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		GameObject controller = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"SettingsController","Prefab/Controller/SettingsPopupController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		
 		TweenPosition tweenPos = popup.GetComponent<TweenPosition>();
 		tweenPos.enabled = true; 
@@ -1121,7 +1121,7 @@ public class ViewController : MonoBehaviour {
 	
 	public void closeSettingPopup(){
 		commonScreenObject.destroyPrefabImmediate(GameObject.Find("Panel_SettingsPopup"));
-		commonScreenObject.destroyPrefabImmediate(GameObject.Find("SettingsPopupController"));
+		commonScreenObject.destroyPrefabImmediate(GameObject.Find("SettingsController"));
 		hideBlackMask();
 	}
 	

@@ -1,0 +1,73 @@
+// The way in: first launch, language, nickname, errors on the way, and the second launch.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class WayInTests
+{
+	[Fact]
+	public void firstLaunchDownloadsAndReachesHomeThenSecondLaunchSkipsSignUp()
+	{
+		using (Play play = Play.home())
+		{
+			Assert.Equal("PLAYER1", play.player.getPlayerName());
+			Assert.NotEmpty(play.data.getAreaArray());
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, Constants.PATH_REF_DATA)));
+			Scene.start(play.folder);
+			Engine.run(3f);
+			Assert.False(play.shows("Panel_LanguageSelect"));
+			Assert.True(play.shows("Panel_HomePage"));
+			Assert.Equal("PLAYER1", play.player.getPlayerName());
+		}
+	}
+
+	[Fact]
+	public void languageChoiceLocalisesTheNicknameScreen()
+	{
+		using (Play play = new Play())
+		{
+			play.click("button_Thai");
+			Assert.Equal(LanguageType.kLanguageTypeThai, Constants.LANGUAGE);
+			Assert.NotEqual("ENTER YOUR NAME", play.text("InputNameTitleLbl"));
+			Constants.LANGUAGE = LanguageType.kLanguageTypeEnglish;
+		}
+	}
+
+	[Fact]
+	public void nicknameMustBeCapitalsAndDigits()
+	{
+		using (Play play = new Play())
+		{
+			play.click("button_English");
+			play.type("InputNameInputLbl", "");
+			play.click("InputNameConfirmButton");
+			Assert.True(play.shows("Panel_GeneralPopup"));
+			play.click("button_ok");
+			play.type("InputNameInputLbl", "AB-1");
+			play.click("InputNameConfirmButton");
+			Assert.True(play.shows("Panel_GeneralPopup"));
+			play.click("button_ok");
+			play.type("InputNameInputLbl", "abc1");
+			Assert.Equal("ABC1", play.text("InputNameInputLbl"));
+			play.click("InputNameConfirmButton");
+			Assert.True(play.shows("Panel_HomePage"));
+		}
+	}
+
+	[Fact]
+	public void unreachableServerOffersRetryThatGoesOn()
+	{
+		using (Play play = Play.home())
+		{
+			Scene.start(play.folder);
+			Scene.server.stop();
+			play.wait(3f);
+			Assert.True(play.shows("textFirstTime"));
+			Assert.False(play.shows("Panel_HomePage"));
+			Scene.startServer(Path.Combine(play.folder, "server"));
+			play.click("button_retryFirstTime");
+			play.wait(2f);
+			Assert.True(play.shows("Panel_HomePage"));
+		}
+	}
+}
