@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	private const string HELP = "commands: click NAME | type NAME TEXT | wait SECONDS | back | quit";
+	private const string HELP = "commands: click NAME | drag NAME | type NAME TEXT | wait SECONDS | back | quit";
 
 	public static int Main(string[] aArgs)
 	{
@@ -53,6 +53,10 @@ public static class Program
 				if (parts.Length < 2 || !Engine.click(GameObject.Find(aCommand.Substring(6).Trim())))
 					Console.WriteLine("(nothing to click there)");
 				break;
+			case "drag":
+				if (parts.Length < 2 || !drag(GameObject.Find(aCommand.Substring(5).Trim())))
+					Console.WriteLine("(nothing to drag there)");
+				break;
 			case "type":
 				GameObject field = parts.Length > 2 ? GameObject.Find(parts[1]) : null;
 				if (field == null || field.GetComponent<UIInput>() == null)
@@ -71,12 +75,33 @@ public static class Program
 		return true;
 	}
 
+	// a swipe of a scroll view that stops with aItem, a child of its centring grid, in the middle: NGUI's
+	// UICenterOnChild centres it and the view tells that the drag has finished
+	public static bool drag(GameObject aItem)
+	{
+		if (aItem == null || !aItem.activeInHierarchy || aItem.transform.parent == null)
+			return false;
+		UICenterOnChild centre = aItem.transform.parent.GetComponent<UICenterOnChild>();
+		UIScrollView view = null;
+		for (Transform up = aItem.transform.parent; up != null && view == null; up = up.parent)
+			view = up.GetComponent<UIScrollView>();
+		if (centre == null || view == null)
+			return false;
+		centre.centeredObject = aItem;
+		if (view.onDragFinished != null)
+			view.onDragFinished();
+		return true;
+	}
+
 	// the active objects that show text or take a click, indented by depth
 	public static string screen()
 	{
 		StringBuilder text = new StringBuilder("----\n");
 		foreach (GameObject root in Engine.sceneRoots)
 			print(root, 0, text);
+		foreach (string url in Engine.openedUrls)
+			text.Append("(opened " + url + ")\n");
+		Engine.openedUrls.Clear();
 		foreach (Exception error in Engine.errors)
 			text.Append("! " + error.GetType().Name + ": " + error.Message + "\n");
 		Engine.errors.Clear();

@@ -519,6 +519,7 @@ public class NetworkController : MonoBehaviour {
 	public void getMysteryBoxInfoLink(string aBoxType){
 		send("getMysteryBoxInfoLink", data("boxType", aBoxType), delegate(string aBody, JSON aValue) {
 			getViewController().showMysteryBoxInfoPopup(aBody);
+			getController<ItemMallController>().LoadContent(MallContentType.MallContentTypeMysteryBox);
 		}, mysteryBoxError);
 	}
 }

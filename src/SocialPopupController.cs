@@ -10,6 +10,11 @@ using Prime31;
 
 public class SocialPopupController : MonoBehaviour {
 
+	//the popup's texts come from the asset download texts, in the player's language
+	void Start() {
+		GameObject.Find("AssetDownloadCSVReader").GetComponent<AssetDownloadCSVReader>().replaceTextInChildren(GameObject.Find("Panel_SocialPopup"));
+	}
+
 	void OnEnable() {
 		FacebookManager.sessionOpenedEvent += getMe;
 		FacebookManager.loginFailedEvent += loginFailedEvent;

@@ -28,6 +28,17 @@ public class Play : IDisposable
 		return play;
 	}
 
+	// a player past the first-run tutorial: the server's player is marked COMPLETE, then the game starts again
+	public static Play pastTutorial()
+	{
+		Play play = home();
+		string players = Scene.server.getPlayersFile();
+		File.WriteAllText(players, File.ReadAllText(players).Replace("\"START\"", "\"COMPLETE\"").Replace("\"START_FIRST_BATTLE\"", "\"COMPLETE\""));
+		Scene.start(play.folder);
+		Engine.run(3f);
+		return play;
+	}
+
 	public void click(string aName)
 	{
 		Assert.True(Engine.click(GameObject.Find(aName)), "cannot click " + aName);

@@ -104,6 +104,8 @@ public class GameServer
 		} catch(SocketException) {
 			//stopped
 		} catch(ObjectDisposedException) {
+		} catch(InvalidOperationException) {
+			//stopped before the next accept
 		}
 	}
 

@@ -1,0 +1,201 @@
+// The home screen's pop-ups: announcements, daily login, settings, social, invite, quit, medals, promo code.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class HomeTests
+{
+	private static ViewController view { get { return GameObject.Find("ViewController").GetComponent<ViewController>(); } }
+
+	// both announcements read and closed
+	private static void readAnnouncements(Play aPlay)
+	{
+		aPlay.click("button_announcement");
+		aPlay.click("webviewCloseButton");
+		aPlay.click("webviewCloseButton");
+		aPlay.wait(1f);
+	}
+
+	[Fact]
+	public void announcementsOpenTheirLinkAndCloseIntoTheDailyLogin()
+	{
+		using (Play play = Play.home())
+		{
+			play.click("button_announcement");
+			Assert.Equal("READ MORE", play.text("webviewOpenURLLbl"));
+			Assert.NotNull(GameObject.Find("webviewContent").GetComponent<UITexture>().mainTexture);
+			play.click("webviewOpenURLButton");
+			Assert.Contains("http://www.publisher.example/spirithorizon/news", Engine.openedUrls);
+			play.click("webviewCloseButton");
+			Assert.False(play.shows("webviewOpenURLButton"));
+			play.click("webviewCloseButton");
+			Assert.False(play.shows("Panel_WebviewPopup"));
+			Assert.True(play.shows("Panel_DailyLoginPopup"));
+		}
+	}
+
+	[Fact]
+	public void dailyLoginShowsTheWeekTicksTodayAndGivesItsReward()
+	{
+		using (Play play = Play.home())
+		{
+			int zel = play.player.getZel();
+			readAnnouncements(play);
+			Assert.Equal("Day 1: 500 zel", play.text("dailyLogin_reward1"));
+			Assert.True(play.shows("dailyLogin_tick1"));
+			Assert.False(play.shows("dailyLogin_tick2"));
+			Assert.Equal(zel + 500, play.player.getZel());
+			play.click("button_ok");
+			Assert.False(play.shows("Panel_DailyLoginPopup"));
+			Assert.False(play.shows("Panel_SocialPopup"));
+			Assert.Equal(1, PlayerPrefs.GetInt("socialFirstTimeCheck"));
+		}
+	}
+
+	[Fact]
+	public void dailyLoginComesOnceADayAndTheNextDayLeadsToTheSocialPopup()
+	{
+		using (Play play = Play.home())
+		{
+			readAnnouncements(play);
+			play.click("button_ok");
+			int zel = play.player.getZel();
+			Scene.start(play.folder);
+			play.wait(3f);
+			readAnnouncements(play);
+			Assert.False(play.shows("Panel_DailyLoginPopup"));
+			Assert.Equal(zel, play.player.getZel());
+
+			string players = Scene.server.getPlayersFile();
+			string today = DateTime.Now.ToString("yyyy-MM-dd"), yesterday = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd");
+			File.WriteAllText(players, File.ReadAllText(players).Replace("\"lastLoginDate\": \"" + today, "\"lastLoginDate\": \"" + yesterday));
+			Scene.start(play.folder);
+			play.wait(3f);
+			readAnnouncements(play);
+			Assert.True(play.shows("dailyLogin_tick1"));
+			Assert.True(play.shows("dailyLogin_tick2"));
+			play.click("button_ok");
+			Assert.True(play.shows("Panel_SocialPopup"));
+		}
+	}
+
+	[Fact]
+	public void settingsSwitchTheMusicAndSoundAndKeepThem()
+	{
+		using (Play play = Play.home())
+		{
+			AudioSource music = GameObject.Find("AudioController").GetComponent<AudioSource>();
+			Assert.True(music.isPlaying);
+			play.click("button_settings");
+			Assert.False(GameObject.Find("musicOnButton").GetComponent<UIButton>().isEnabled);
+			play.click("musicOffButton");
+			play.click("soundOffButton");
+			Assert.False(music.isPlaying);
+			play.click("settingsCloseButton");
+			Assert.False(play.shows("Panel_SettingsPopup"));
+
+			Scene.start(play.folder);
+			play.wait(3f);
+			music = GameObject.Find("AudioController").GetComponent<AudioSource>();
+			Assert.False(music.isPlaying);
+			play.click("button_settings");
+			Assert.False(GameObject.Find("soundOffButton").GetComponent<UIButton>().isEnabled);
+			play.click("musicOnButton");
+			Assert.True(music.isPlaying);
+			Assert.Equal(1, PlayerPrefs.GetInt("musicOnOff"));
+			Assert.Equal(-1, PlayerPrefs.GetInt("soundOnOff"));
+		}
+	}
+
+	[Fact]
+	public void socialPopupConnectFailsIntoTheFacebookErrorThenCloses()
+	{
+		using (Play play = Play.home())
+		{
+			play.click("button_friends");
+			Assert.Equal("CONNECT", play.text("button_connect"));
+			play.click("button_connect");
+			Assert.True(play.shows("textFacebookError"));
+			play.click("button_ok");
+			Assert.False(play.shows("Panel_AssetDownloadPopup"));
+			Assert.Equal("-1", play.player.getSocialId());
+			play.click("button_noConnect");
+			Assert.False(play.shows("Panel_SocialPopup"));
+			Assert.False(GameObject.Find("blackmask").GetComponent<BoxCollider>().enabled);
+		}
+	}
+
+	[Fact]
+	public void inviteFriendsWithoutSocialIdAsksToConnect()
+	{
+		using (Play play = Play.home())
+		{
+			play.click("button_friends");
+			Assert.True(play.shows("Panel_SocialPopup"));
+			Assert.False(play.shows("Panel_InvitePopup"));
+		}
+	}
+
+	[Fact]
+	public void backKeyAsksToQuitNoStaysYesQuits()
+	{
+		using (Play play = Play.home())
+		{
+			Input.pressKey(KeyCode.Escape);
+			play.wait(1f);
+			Assert.True(play.shows("textQuit"));
+			play.click("button_no");
+			Assert.False(play.shows("Panel_GeneralPopup"));
+			Assert.False(Engine.quitRequested);
+			Input.pressKey(KeyCode.Escape);
+			play.wait(1f);
+			play.click("button_yes");
+			Assert.True(Engine.quitRequested);
+		}
+	}
+
+	[Fact]
+	public void medalPopupFromTheStatsBarClosesOrJumpsToMysteryBoxes()
+	{
+		using (Play play = Play.home())
+		{
+			view.startStats();
+			play.wait(1f);
+			play.click("PlayerStatMedal");
+			Assert.Equal("MEDALS", play.text("MedalPopUpTitleLbl"));
+			play.click("MedalPopUpCloseButton");
+			Assert.False(play.shows("Panel_MedalPopUp"));
+			play.click("PlayerStatMedal");
+			play.click("MedalPopUpMysteryBoxButton");
+			Assert.False(play.shows("Panel_MedalPopUp"));
+			Assert.True(play.shows("MysteryBoxCon"));
+		}
+	}
+
+	[Fact]
+	public void promoCodeRewardShowsTheServersCodeToMailAndItsSite()
+	{
+		using (Play play = Play.home())
+		{
+			view.addUnlockPopup(UnlockPopUpType.kUnlockPopUpTypePromoCode, "");
+			view.startUnlockPopUp();
+			play.wait(1f);
+			string code = play.text("CardnoLabel").Substring("Code: ".Length);
+			Assert.StartsWith("SH", code);
+			Assert.Matches("^PIN: [0-9]{4}$", play.text("PINnoLabel"));
+			play.click("button_sendEmail");
+			Assert.Contains(code, Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			Assert.StartsWith("mailto:", Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			play.click("button_websiteLink");
+			Assert.Equal(play.data.getConstant("THAI_PROMO_WEB_URL"), Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			play.click("button_dismiss");
+			Assert.False(play.shows("Panel_PromoCodePopup"));
+
+			view.addUnlockPopup(UnlockPopUpType.kUnlockPopUpTypePromoCode, "");
+			view.startUnlockPopUp();
+			play.wait(1f);
+			Assert.Equal("Code: " + code, play.text("CardnoLabel"));
+		}
+	}
+}
