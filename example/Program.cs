@@ -110,7 +110,7 @@ public static class Program
 
 	private static bool print(GameObject aObject, int aDepth, StringBuilder aText)
 	{
-		if (!aObject.activeInHierarchy)
+		if (!aObject.activeInHierarchy || aObject.transform.localScale.x == 0f || aObject.transform.localScale.y == 0f)
 			return false;
 		UILabel label = aObject.GetComponent<UILabel>();
 		Collider collider = aObject.GetComponent<Collider>();
@@ -123,6 +123,9 @@ public static class Program
 		}
 		if (collider != null && collider.enabled)
 		{
+			UISprite picture = aObject.GetComponent<UISprite>();
+			if (picture != null && picture.enabled && !string.IsNullOrEmpty(picture.spriteName))
+				line += " (" + picture.spriteName + ")";
 			line += " [click]";
 			shown = true;
 		}

@@ -48,8 +48,11 @@ public class LoadingController : MonoBehaviour {
 				viewController.startResultScreen(true);
 				break;
 			case LoadingType.kLoadingTypeResultVictory:
-			case LoadingType.kLoadingTypeResultDefeated:
 				viewController.startResultScreen();
+				break;
+			//a lost battle has no after-battle story
+			case LoadingType.kLoadingTypeResultDefeated:
+				viewController.startResultScreen(true);
 				break;
 		}
 		viewController.destroyLoading();

@@ -373,7 +373,7 @@ public class NetworkController : MonoBehaviour {
 		foreach(PowerUp powerUp in aPowerUps){
 			refIds.Add(powerUp.getPowerUpRefId());
 		}
-		send("useManaAndPowerUp", data("powerUps", refIds), delegate(string aBody, JSON aValue) {
+		send("useManaAndPowerUp", data("powerUps", refIds, "retry", getController<ResultController>() == null ? 0 : getGame().getPlayer().getRetry()), delegate(string aBody, JSON aValue) {
 			setDynamicData(aValue);
 			StageSelectController stageSelectController = getController<StageSelectController>();
 			if(stageSelectController != null){
@@ -447,6 +447,10 @@ public class NetworkController : MonoBehaviour {
 	public void upgradeSpirit(string aSpiritId, Dictionary<string, int> aMaterials){
 		send("upgradeSpirit", data("spiritID", aSpiritId, "materials", aMaterials), delegate(string aBody, JSON aValue) {
 			setDynamicData(aValue);
+			SpiritSelectController spiritSelectController = getController<SpiritSelectController>();
+			if(spiritSelectController != null){
+				spiritSelectController.spiritUpdateSpiritDetail();
+			}
 			getController<SpiritUpgradeController>().upgradeSpiritUpdateUI();
 		});
 	}

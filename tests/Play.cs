@@ -1,6 +1,7 @@
 // A game run from the start in a fresh folder, as a player plays it: the scene, its frames and touches.
 using System;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,12 +29,22 @@ public class Play : IDisposable
 		return play;
 	}
 
-	// a player past the first-run tutorial: the server's player is marked COMPLETE, then the game starts again
-	public static Play pastTutorial()
+	// a player past the first-run tutorial, changed on the server by aChange: the server's player is marked
+	// COMPLETE, then the game starts again
+	public static Play pastTutorial(Action<JObject> aChange = null)
 	{
 		Play play = home();
-		string players = Scene.server.getPlayersFile();
-		File.WriteAllText(players, File.ReadAllText(players).Replace("\"START\"", "\"COMPLETE\"").Replace("\"START_FIRST_BATTLE\"", "\"COMPLETE\""));
+		Scene.stop();
+		string file = Path.Combine(play.folder, "server", "players.json");
+		JObject saved = JObject.Parse(File.ReadAllText(file));
+		foreach (JProperty entry in saved["players"])
+		{
+			JObject player = (JObject)entry.Value;
+			player["tutorialStatus"] = player["tutorialProgressStatus"] = "COMPLETE";
+			if (aChange != null)
+				aChange(player);
+		}
+		File.WriteAllText(file, saved.ToString());
 		Scene.start(play.folder);
 		Engine.run(3f);
 		return play;

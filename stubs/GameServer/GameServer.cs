@@ -21,7 +21,7 @@ public class GameServer
 	private const string CLIENT_VERSION = "1.3.3";
 	//error answers: errorMsg is a text refID of the reference data, errorCode its place here
 	private static readonly string[] ERRORS = { "unknownPlayer", "notEnoughShard", "notEnoughZel", "notEnoughMana", "notEnoughStar",
-		"notEnoughMaterial", "nothingToClaim", "noMysteryBox", "maxLevel", "alreadyOwned", "notOwned", "paymentFailed", "unknownAction" };
+		"notEnoughMaterial", "nothingToClaim", "noMysteryBox", "maxLevel", "alreadyOwned", "notOwned", "paymentFailed", "unknownAction", "notEnoughPowerUp" };
 	private static readonly string[] BOX_TYPES = { "MYSTERY_BOX", "MYSTERY_BOX_2", "MYSTERY_BOX_3", "MYSTERY_BOX_EVENT" };
 	//day 1..7 of the daily login: reward type and quantity
 	private static readonly string[] DAILY_TYPES = { "ZEL", "MANA", "ZEL", "SHARD", "MANA", "ZEL", "SHARD" };
@@ -343,7 +343,7 @@ public class GameServer
 		case "sendClaimInboxAll":
 			return claimInboxAll(player, str(aData, "category"), aData["ids"] == null ? new List<string>() : aData["ids"].ToObject<List<string>>());
 		case "useManaAndPowerUp":
-			return useManaAndPowerUp(player, aData["powerUps"] == null ? new List<string>() : aData["powerUps"].ToObject<List<string>>());
+			return useManaAndPowerUp(player, aData["powerUps"] == null ? new List<string>() : aData["powerUps"].ToObject<List<string>>(), (int?)aData["retry"] ?? 0);
 		case "completeQuest":
 			return completeQuest(player, aData);
 		case "unlockArea":
@@ -816,18 +816,25 @@ public class GameServer
 
 	//BATTLE
 	//----------------------------------------------------------------------------------------
-	//a battle costs one mana and one of each chosen power-up the player owns
-	private JObject useManaAndPowerUp(PlayerState aPlayer, List<string> aPowerUps)
+	//a battle costs one mana and one of each chosen power-up the player owns; the n-th retry in a row of a lost
+	//battle with power-ups costs RETRY_BOMB_n of each instead of the mana
+	private JObject useManaAndPowerUp(PlayerState aPlayer, List<string> aPowerUps, int aRetry)
 	{
-		if(aPlayer.mana < 1) {
+		JObject price = refRow("RefGameConstant", "lookUpKey", "RETRY_BOMB_" + aRetry);
+		bool payWithPowerUps = aRetry > 0 && aPowerUps.Count > 0;
+		if(!payWithPowerUps && aPlayer.mana < 1) {
 			throw new Refusal("notEnoughMana");
 		}
-		aPlayer.mana--;
 		foreach(string refId in aPowerUps) {
 			DynRow powerUp = aPlayer.find(aPlayer.powerUps, refId);
-			if(powerUp != null && powerUp.quantity > 0) {
-				powerUp.quantity--;
+			int cost = payWithPowerUps ? (price == null ? int.MaxValue : num(price, "value")) : 1;
+			if(payWithPowerUps && powerUp.quantity < cost) {
+				throw new Refusal("notEnoughPowerUp");
 			}
+			powerUp.quantity = Math.Max(0, powerUp.quantity - cost);
+		}
+		if(!payWithPowerUps) {
+			aPlayer.mana--;
 		}
 		return new JObject { { "Player", playerJson(aPlayer) }, { "PowerUp", new JArray(aPlayer.powerUps.Select(powerUpJson)) } };
 	}

@@ -369,13 +369,14 @@ namespace UnityEngine
 
 		// NGUI TOUCH
 		// sends OnPress and OnClick to aObject as NGUI's camera does; refused unless the object is
-		// active and has an enabled collider
+		// active and has an enabled collider of some size (a collider scaled to nothing is not hit)
 		public static bool click(GameObject aObject)
 		{
 			if (aObject == null || !aObject.activeInHierarchy)
 				return false;
 			Collider collider = aObject.GetComponent<Collider>();
-			if (collider == null || !collider.enabled)
+			Vector3 scale = aObject.transform.lossyScale;
+			if (collider == null || !collider.enabled || scale.x == 0f || scale.y == 0f)
 				return false;
 			aObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			aObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
