@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	private const string HELP = "commands: click NAME | drag NAME | type NAME TEXT | wait SECONDS | back | quit";
+	private const string HELP = "commands: click NAME | drag NAME | swipe | type NAME TEXT | wait SECONDS | back | quit";
 
 	public static int Main(string[] aArgs)
 	{
@@ -56,6 +56,13 @@ public static class Program
 			case "drag":
 				if (parts.Length < 2 || !drag(GameObject.Find(aCommand.Substring(5).Trim())))
 					Console.WriteLine("(nothing to drag there)");
+				break;
+			case "swipe":
+				Input.touch(new Vector3(100f, 100f, 0f), true);
+				Engine.step();
+				Input.touch(new Vector3(300f, 100f, 0f), true);
+				Engine.step();
+				Input.touch(new Vector3(300f, 100f, 0f), false);
 				break;
 			case "type":
 				GameObject field = parts.Length > 2 ? GameObject.Find(parts[1]) : null;
@@ -110,7 +117,7 @@ public static class Program
 
 	private static bool print(GameObject aObject, int aDepth, StringBuilder aText)
 	{
-		if (!aObject.activeInHierarchy || aObject.transform.localScale.x == 0f || aObject.transform.localScale.y == 0f)
+		if (!aObject.activeInHierarchy || !Engine.onScreen(aObject))
 			return false;
 		UILabel label = aObject.GetComponent<UILabel>();
 		Collider collider = aObject.GetComponent<Collider>();

@@ -251,9 +251,9 @@ public partial class BattleController : MonoBehaviour
     if(listCount > 0 && !isBattleTutorial) {
       int currCreatIndex = 0;
       List<float> newTimerList = new List<float>();
-      for(int i=0; i<listCount; i++) {        
+      for(int i=0; i<pushEnemyTimerList.Count; i++) {        
         Creature currCreature = spawnedQueue[currCreatIndex];
-        float timerVal = pushEnemyTimerList[0];
+        float timerVal = pushEnemyTimerList[i];
         float newVal = timerVal-dTime;        
         bool pushCondition = true;
         if(newVal<=0){          
@@ -268,7 +268,7 @@ public partial class BattleController : MonoBehaviour
         if(pushCondition){
           newTimerList.Add(newVal);
         }
-        currCreatIndex++;
+        if(pushCondition)currCreatIndex++;
       }
       pushEnemyTimerList = newTimerList;
       pushEnemyCount = pushEnemyTimerList.Count;    

@@ -86,6 +86,7 @@ public class NetworkController : MonoBehaviour {
 	}
 
 	private void setPlayer(JSON aPlayer){
+		Constants.LANGUAGE = CommonAPI.getLanguageType(aPlayer.ToString("language"));
 		getGame().setPlayer(aPlayer.ToString("playerID"), aPlayer.ToString("socialID"), aPlayer.ToString("deviceID"),
 			toInt(aPlayer, "zel"), toInt(aPlayer, "shard"), toInt(aPlayer, "mana"), toInt(aPlayer, "medal"),
 			aPlayer.ToString("lastManaUpdateTime"), aPlayer.ToString("name"), aPlayer.ToString("socialType"),

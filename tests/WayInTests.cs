@@ -22,13 +22,18 @@ public class WayInTests
 	}
 
 	[Fact]
-	public void languageChoiceLocalisesTheNicknameScreen()
+	public void languageChoiceLocalisesTheNicknameScreenAndIsKept()
 	{
 		using (Play play = new Play())
 		{
 			play.click("button_Thai");
-			Assert.Equal(LanguageType.kLanguageTypeThai, Constants.LANGUAGE);
 			Assert.NotEqual("ENTER YOUR NAME", play.text("InputNameTitleLbl"));
+			play.type("InputNameInputLbl", "PLAYER1");
+			play.click("InputNameConfirmButton");
+			Constants.LANGUAGE = LanguageType.kLanguageTypeEnglish;
+			Scene.start(play.folder);
+			Engine.run(3f);
+			Assert.Equal(LanguageType.kLanguageTypeThai, Constants.LANGUAGE);
 			Constants.LANGUAGE = LanguageType.kLanguageTypeEnglish;
 		}
 	}

@@ -368,15 +368,23 @@ namespace UnityEngine
 		}
 
 		// NGUI TOUCH
+		// whether the object is on the screen: not scaled to nothing, and not slid above or below it
+		// (the screen is 720 units of NGUI's root high; the game slides popups 800 away). Grids are not
+		// laid out here, so sideways places are not to be trusted.
+		public static bool onScreen(GameObject aObject)
+		{
+			Vector3 scale = aObject.transform.lossyScale;
+			return scale.x != 0f && scale.y != 0f && Math.Abs(aObject.transform.position.y) < 700f;
+		}
+
 		// sends OnPress and OnClick to aObject as NGUI's camera does; refused unless the object is
-		// active and has an enabled collider of some size (a collider scaled to nothing is not hit)
+		// active, on the screen and has an enabled collider
 		public static bool click(GameObject aObject)
 		{
-			if (aObject == null || !aObject.activeInHierarchy)
+			if (aObject == null || !aObject.activeInHierarchy || !onScreen(aObject))
 				return false;
 			Collider collider = aObject.GetComponent<Collider>();
-			Vector3 scale = aObject.transform.lossyScale;
-			if (collider == null || !collider.enabled || scale.x == 0f || scale.y == 0f)
+			if (collider == null || !collider.enabled)
 				return false;
 			aObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			aObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
