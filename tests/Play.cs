@@ -5,6 +5,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
+// one scene a process: the tests run one after another
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class Play : IDisposable
 {
 	public string folder;
