@@ -136,20 +136,8 @@ public class Player
 		return socialId;
 	}
 
-	public string getDeviceId(){
-		return deviceId;
-	}
-
 	public string getPlayerName(){
 		return name;
-	}
-
-	public string getSocialType(){
-		return socialType;
-	}
-
-	public SocialRewardType getSocialReward(){
-		return socialReward;
 	}
 
 	public LanguageType getLanguageType(){
@@ -476,10 +464,6 @@ public class Player
 		battleTime = Time.time - battleStartTime;
 	}
 
-	public float getBattleTime(){
-		return battleTime;
-	}
-
 	public int getCurrentHp(){
 		return currentHp;
 	}
@@ -549,17 +533,9 @@ public class Player
 		gemDestroyed += aValue;
 	}
 
-	public int getGemDestroyed(){
-		return gemDestroyed;
-	}
-
 	//damage made by the gems in the puzzle phase
 	public void addPlayerDamage(int aValue){
 		puzzleDamage += aValue;
-	}
-
-	public int getPuzzleDamage(){
-		return puzzleDamage;
 	}
 
 	//the damage meter: filled in the puzzle phase, spent on the enemies in the action phase

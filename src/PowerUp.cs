@@ -35,10 +35,6 @@ public class PowerUp
 		cooldownCount = 0;
 	}
 	
-	public string getPowerUpId(){
-		return powerUpId;
-	}
-	
 	public string getPowerUpRefId(){
 		return powerUpRefId;
 	}
@@ -49,10 +45,6 @@ public class PowerUp
 	
 	public string getPowerUpDescription(){
 		return powerUpDescription;
-	}
-	
-	public string getPowerUpImage(){
-		return powerUpImage;
 	}
 	
 	public int getCost(){

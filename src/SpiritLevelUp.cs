@@ -17,10 +17,6 @@ public class SpiritLevelUp
 		zelRequired = aZelRequired;
 	}
 	
-	public string getLevelUpId(){
-		return levelUpId;
-	}
-	
 	public int getQuantityRequired(){
 		return quantityRequired;
 	}

@@ -27,10 +27,6 @@ public class SpiritMaterial
 		quantity = 0;
 	}
 	
-	public string getMaterialId(){
-		return materialId;
-	}
-	
 	public string getMaterialRefId(){
 		return materialRefId;
 	}
@@ -39,20 +35,8 @@ public class SpiritMaterial
 		return materialName;
 	}
 	
-	public string getMaterialImage(){
-		return materialImage;
-	}
-	
-	public string getMaterialDescription(){
-		return materialDescription;
-	}
-	
 	public GemType getGemType(){
 		return gemType;
-	}
-	
-	public MaterialType getMaterialType(){
-		return materialType;
 	}
 	
 	public int getQuantity(){

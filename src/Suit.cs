@@ -82,10 +82,6 @@ public class Suit
 		return increment;
 	}
 	
-	public float getPower(){
-		return power;
-	}
-	
 	public int getCost(){
 		return cost;
 	}
@@ -104,10 +100,6 @@ public class Suit
 	
 	public RarityType getRarityType(){
 		return rarityType;
-	}
-	
-	public SuitType getSuitType(){
-		return suitType;
 	}
 	
 	public bool getIsOwned(){

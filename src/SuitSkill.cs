@@ -27,18 +27,6 @@ public class SuitSkill
 		suitSkillEffectType = aSuitSkillEffectType;
 	}
 	
-	public string getSuitSkillId(){
-		return suitSkillId;
-	}
-	
-	public string getSuitSkillRefId(){
-		return suitSkillRefId;
-	}
-	
-	public string getSuitSkillName(){
-		return suitSkillName;
-	}
-	
 	public SuitSkillType getSuitSkillType(){
 		return suitSkillType;
 	}

@@ -19,18 +19,6 @@ public class Text
 		text = aText;
 	}
 	
-	public string getTextId(){
-		return textId;
-	}
-	
-	public string getTextRefId(){
-		return textRefId;
-	}
-	
-	public string getReference(){
-		return reference;
-	}
-	
 	public string getText(){
 		return text;
 	}

@@ -25,14 +25,6 @@ public class Wave
 		waveSet = aWaveSet;
 	}
 	
-	public string getWaveId(){
-		return waveId;
-	}
-	
-	public string getWaveRefId(){
-		return waveRefId;
-	}
-	
 	public string getCreatureRefId(){
 		return creatureRefId;
 	}
@@ -47,9 +39,5 @@ public class Wave
 	
 	public float getSpawnDelay(){
 		return spawnDelay;
-	}
-	
-	public int getWaveSet(){
-		return waveSet;
 	}
 }

@@ -43,10 +43,6 @@ public class WaveBonus
 		probabilityArray = new List<int>();
 	}
 	
-	public string getWaveBonusId(){
-		return waveBonusId;
-	}
-	
 	public string getWaveBonusRefId(){
 		return waveBonusRefId;
 	}

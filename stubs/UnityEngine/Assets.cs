@@ -75,7 +75,6 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = clip != null; if (clip != null && !mute) played.Add(clip.name); }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip aClip) { if (aClip != null && !mute) played.Add(aClip.name); }
 		public void PlayOneShot(AudioClip aClip, float aVolume) { PlayOneShot(aClip); }
 	}

@@ -28,7 +28,6 @@ namespace UnityEngine
 			public MonoBehaviour behaviour;
 			public string method;
 			public float due;
-			public float rate;
 		}
 
 		// empties the scene and points persistent data and PlayerPrefs at aDataPath
@@ -89,8 +88,6 @@ namespace UnityEngine
 			foreach (Transform child in aObject.transform.children())
 				walk(child.gameObject, aFound, aIncludeInactive);
 		}
-
-		public static List<GameObject> activeObjects() { return allObjects(false); }
 
 		// LIFECYCLE
 		internal static Component attach(GameObject aObject, Type aType)
@@ -248,10 +245,7 @@ namespace UnityEngine
 					invocations.Remove(invocation);
 					continue;
 				}
-				if (invocation.rate >= 0f)
-					invocation.due += Math.Max(invocation.rate, FRAME);
-				else
-					invocations.Remove(invocation);
+				invocations.Remove(invocation);
 				Messages.callAsRoutine(invocation.behaviour, invocation.method, null);
 			}
 		}
@@ -267,24 +261,18 @@ namespace UnityEngine
 		}
 
 		// INVOKE
-		internal static void invoke(MonoBehaviour aBehaviour, string aMethod, float aDelay, float aRate)
+		internal static void invoke(MonoBehaviour aBehaviour, string aMethod, float aDelay)
 		{
 			Invocation invocation = new Invocation();
 			invocation.behaviour = aBehaviour;
 			invocation.method = aMethod;
 			invocation.due = Time.time + aDelay;
-			invocation.rate = aRate;
 			invocations.Add(invocation);
 		}
 
 		internal static void cancelInvoke(MonoBehaviour aBehaviour, string aMethod)
 		{
 			invocations.RemoveAll(i => i.behaviour == aBehaviour && (aMethod == null || i.method == aMethod));
-		}
-
-		internal static bool isInvoking(MonoBehaviour aBehaviour, string aMethod)
-		{
-			return invocations.Exists(i => i.behaviour == aBehaviour && i.method == aMethod);
 		}
 
 		// COROUTINES

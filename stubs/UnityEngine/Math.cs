@@ -1,25 +1,9 @@
-// Stand-in for Unity's value types and maths helpers: Vector2, Vector3, Quaternion (kept as Euler
+// Stand-in for Unity's value types and maths helpers: Vector3, Quaternion (kept as Euler
 // angles), Color, Ray, Mathf and Random.
 using System;
 
 namespace UnityEngine
 {
-	public struct Vector2
-	{
-		public float x;
-		public float y;
-
-		public Vector2(float aX, float aY) { x = aX; y = aY; }
-
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
-		public static implicit operator Vector3(Vector2 aValue) { return new Vector3(aValue.x, aValue.y, 0f); }
-		public static implicit operator Vector2(Vector3 aValue) { return new Vector2(aValue.x, aValue.y); }
-
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
-	}
-
 	public struct Vector3
 	{
 		public float x;
@@ -31,8 +15,6 @@ namespace UnityEngine
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -51,7 +33,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
 		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
 	}
@@ -81,12 +62,7 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.92f, 0.016f); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color gray { get { return grey; } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
@@ -114,28 +90,18 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static int Min(params int[] aValues) { int m = aValues[0]; foreach (int v in aValues) m = Math.Min(m, v); return m; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Abs(float a) { return Math.Abs(a); }
-		public static int Abs(int a) { return Math.Abs(a); }
 		public static float Ceil(float a) { return (float)Math.Ceiling(a); }
-		public static int CeilToInt(float a) { return (int)Math.Ceiling(a); }
 		public static float Floor(float a) { return (float)Math.Floor(a); }
 		public static int FloorToInt(float a) { return (int)Math.Floor(a); }
 		public static float Round(float a) { return (float)Math.Round(a, MidpointRounding.ToEven); }
 		public static int RoundToInt(float a) { return (int)Math.Round(a, MidpointRounding.ToEven); }
 		public static float Clamp(float a, float aMin, float aMax) { return a < aMin ? aMin : (a > aMax ? aMax : a); }
-		public static int Clamp(int a, int aMin, int aMax) { return a < aMin ? aMin : (a > aMax ? aMax : a); }
 		public static float Clamp01(float a) { return Clamp(a, 0f, 1f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Sin(float a) { return (float)Math.Sin(a); }
-		public static float Cos(float a) { return (float)Math.Cos(a); }
-		public static float Sqrt(float a) { return (float)Math.Sqrt(a); }
 		public static float Pow(float a, float p) { return (float)Math.Pow(a, p); }
 	}
 
@@ -144,8 +110,6 @@ namespace UnityEngine
 		private static System.Random generator = new System.Random();
 
 		public static int seed { set { generator = new System.Random(value); } }
-
-		public static float value { get { return (float)generator.NextDouble(); } }
 
 		// float: min and max inclusive
 		public static float Range(float aMin, float aMax) { return aMin + (float)generator.NextDouble() * (aMax - aMin); }

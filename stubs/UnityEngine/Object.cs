@@ -124,15 +124,11 @@ namespace UnityEngine
 
 		public void StopAllCoroutines() { Engine.stopCoroutines(this, null); }
 
-		public void Invoke(string aMethod, float aDelay) { Engine.invoke(this, aMethod, aDelay, -1f); }
-
-		public void InvokeRepeating(string aMethod, float aDelay, float aRate) { Engine.invoke(this, aMethod, aDelay, aRate); }
+		public void Invoke(string aMethod, float aDelay) { Engine.invoke(this, aMethod, aDelay); }
 
 		public void CancelInvoke() { Engine.cancelInvoke(this, null); }
 
 		public void CancelInvoke(string aMethod) { Engine.cancelInvoke(this, aMethod); }
-
-		public bool IsInvoking(string aMethod) { return Engine.isInvoking(this, aMethod); }
 
 		public static void print(object aMessage) { Debug.Log(aMessage); }
 	}

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object aMessage) { write("", aMessage); }
-		public static void LogWarning(object aMessage) { write("warning: ", aMessage); }
 		public static void LogError(object aMessage) { write("error: ", aMessage); }
 
 		private static void write(string aLevel, object aMessage)
@@ -120,16 +119,11 @@ namespace UnityEngine
 			File.WriteAllLines(file, lines);
 		}
 
-		public static bool HasKey(string aKey) { return values.ContainsKey(aKey); }
 		public static string GetString(string aKey) { return GetString(aKey, ""); }
 		public static string GetString(string aKey, string aDefault) { string v; return values.TryGetValue(aKey, out v) ? v : aDefault; }
 		public static int GetInt(string aKey) { return GetInt(aKey, 0); }
 		public static int GetInt(string aKey, int aDefault) { int v; return values.ContainsKey(aKey) && int.TryParse(values[aKey], out v) ? v : aDefault; }
-		public static float GetFloat(string aKey, float aDefault = 0f) { float v; return values.ContainsKey(aKey) && float.TryParse(values[aKey], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : aDefault; }
 		public static void SetString(string aKey, string aValue) { values[aKey] = aValue.Replace("\n", " "); Save(); }
 		public static void SetInt(string aKey, int aValue) { values[aKey] = aValue.ToString(); Save(); }
-		public static void SetFloat(string aKey, float aValue) { values[aKey] = aValue.ToString(System.Globalization.CultureInfo.InvariantCulture); Save(); }
-		public static void DeleteKey(string aKey) { values.Remove(aKey); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 }

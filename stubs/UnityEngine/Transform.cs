@@ -117,10 +117,6 @@ namespace UnityEngine
 
 		public void Rotate(float aX, float aY, float aZ) { localEulerAngles = localEulerAngles + new Vector3(aX, aY, aZ); }
 
-		public void Translate(Vector3 aOffset) { localPosition = localPosition + aOffset; }
-
-		public int childCount { get { return childList.Count; } }
-
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Transform GetChild(int aIndex) { return childList[aIndex]; }
@@ -150,13 +146,5 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string aName) { return Find(aName); }
-
-		public bool IsChildOf(Transform aParent)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == aParent)
-					return true;
-			return false;
-		}
 	}
 }
