@@ -133,6 +133,9 @@ public static class Program
 			UISprite picture = aObject.GetComponent<UISprite>();
 			if (picture != null && picture.enabled && !string.IsNullOrEmpty(picture.spriteName))
 				line += " (" + picture.spriteName + ")";
+			TweenScale pulse = aObject.GetComponent<TweenScale>();
+			if (pulse != null && pulse.enabled && pulse.style != UITweener.Style.Once)
+				line += " (pulsing)";
 			line += " [click]";
 			shown = true;
 		}

@@ -14,60 +14,11 @@ public class BattleTests
 		aPlay.click("CustomizeNextButton");
 	}
 
-	// the selected quest's battle, its story skipped, at the start of the puzzle
+	// from the home screen into the first quest's battle, its story skipped
 	private static void startBattle(Play aPlay)
 	{
-		stageSelect(aPlay);
-		aPlay.click("MissionDetailPlayBg");
-		aPlay.wait(2f);
-		aPlay.click("DialogueSkipButton");
-		aPlay.wait(5f);
-	}
-
-	// plays on until the loading screen: for aTapSeconds taps a flashing gem group five times a second,
-	// every two seconds taps a spirit while creatures are on the stage, and closes the hints; the count of
-	// spirit attacks (the screen dims for them)
-	private static int fight(Play aPlay, float aTapSeconds)
-	{
-		int attacks = 0;
-		for (int frame = 0; frame < 1000 && !aPlay.shows("Panel_Loading"); frame++)
-		{
-			if (frame < aTapSeconds * 5)
-				tapGroup();
-			if (frame % 10 == 0 && creatureOnStage())
-				foreach (string spirit in new string[] { "fire", "earth", "water", "wind" })
-					if (Engine.click(GameObject.Find(spirit + "_button")) && aPlay.shows("Stage_EffectDim"))
-					{
-						attacks++;
-						break;
-					}
-			GameObject hint = GameObject.Find("triggerTapToContinue");
-			if (hint != null && hint.GetComponent<UILabel>().text != "")
-				Engine.click(hint.transform.parent.gameObject);
-			aPlay.wait(0.2f);
-		}
-		Assert.True(aPlay.shows("Panel_Loading"));
-		return attacks;
-	}
-
-	// taps a gem of a flashing group, if any
-	private static void tapGroup()
-	{
-		GameObject gems = GameObject.Find("GemRoot");
-		if (gems != null)
-			foreach (Transform gem in gems.transform)
-				if (gem.GetComponent<TweenScale>().enabled && Engine.click(gem.gameObject))
-					return;
-	}
-
-	private static bool creatureOnStage()
-	{
-		GameObject stage = GameObject.Find("Panel_BattleStage");
-		if (stage != null)
-			foreach (Transform item in stage.transform)
-				if (item.name.StartsWith("Enemy"))
-					return true;
-		return false;
+		aPlay.click("button_play");
+		aPlay.startBattle();
 	}
 
 	// sets the status of the server player's areas and quests of these refIDs
@@ -130,12 +81,12 @@ public class BattleTests
 			Assert.Equal(4, play.player.getMana());
 			Assert.Equal(6, play.player.getStageEnemyNum());
 			Assert.Equal(3, play.data.getQuestByRefId("1001001").getWaveArray().Count);
-			tapGroup();
-			tapGroup();
+			play.tapGroup();
+			play.tapGroup();
 			Assert.Equal(2, play.player.getCombo());
 			Assert.True(play.player.getSpiritByElement(GemType.kGemTypeRed).getCurrentCharge() + play.player.getSpiritByElement(GemType.kGemTypeBlue).getCurrentCharge()
 				+ play.player.getSpiritByElement(GemType.kGemTypeGreen).getCurrentCharge() + play.player.getSpiritByElement(GemType.kGemTypeYellow).getCurrentCharge() >= 6);
-			Assert.True(fight(play, 20f) > 0);
+			Assert.True(play.win() > 0);
 			Assert.Equal("STAGE COMPLETE!", play.text("Effect_StageCompleteLbl"));
 			Assert.Equal(1f, play.player.getDefeatedPercentage());
 			Assert.True(play.player.getBattleZel() > 0);
@@ -149,7 +100,7 @@ public class BattleTests
 		using (Play play = Play.pastTutorial())
 		{
 			startBattle(play);
-			fight(play, 0f);
+			play.lose();
 			Assert.False(play.shows("Effect_StageCompleteLbl"));
 			Assert.Equal(0f, play.player.getDefeatedPercentage());
 			Assert.Equal(0, play.player.getPlayerDamage());

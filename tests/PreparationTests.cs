@@ -1,6 +1,5 @@
 // The preparation screen: categories, suits, mounts, pets, spirits, power-ups and the stats bar's back button.
 using System;
-using System.IO;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,20 +9,7 @@ public class PreparationTests
 	// a player past the tutorial, changed on the server by aChange, on the preparation screen
 	private static Play prepare(Action<JObject> aChange = null)
 	{
-		Play play = Play.home();
-		Scene.stop();
-		string file = Path.Combine(play.folder, "server", "players.json");
-		JObject saved = JObject.Parse(File.ReadAllText(file));
-		foreach (JProperty entry in saved["players"])
-		{
-			JObject player = (JObject)entry.Value;
-			player["tutorialStatus"] = player["tutorialProgressStatus"] = "COMPLETE";
-			if (aChange != null)
-				aChange(player);
-		}
-		File.WriteAllText(file, saved.ToString());
-		Scene.start(play.folder);
-		play.wait(3f);
+		Play play = Play.pastTutorial(aChange);
 		play.click("button_play");
 		play.wait(1f);
 		return play;

@@ -5,48 +5,20 @@ using Xunit;
 
 public class ResultTests
 {
-	// from the preparation screen into the battle of the chosen area's main quest; aSkip skips its story
-	private static void startBattle(Play aPlay, string aArea = "MissionArea0", bool aSkip = true)
+	// a won battle of aArea's main quest, the story after it skipped, as the result screen starts
+	private static void winBattle(Play aPlay, string aArea = "MissionArea0")
 	{
-		aPlay.click("CustomizeNextButton");
-		aPlay.click(aArea);
-		aPlay.click("MissionQuestMain");
-		aPlay.click("MissionDetailPlayBg");
+		aPlay.startBattle(aArea);
+		aPlay.win();
 		aPlay.wait(2f);
-		if (aSkip && aPlay.shows("Panel_Dialogue"))
-			aPlay.click("DialogueSkipButton");
-		aPlay.wait(2f);
-	}
-
-	// the battle's end as the game calls it when every enemy is down, with 2000 points each
-	private static void winBattle(Play aPlay)
-	{
-		aPlay.player.increaseDefeatedEnemy(aPlay.player.getStageEnemyNum());
-		aPlay.player.increaseActionScore(2000 * aPlay.player.getStageEnemyNum(), true);
-		GameObject.Find("BattleController").SendMessage("callResultScreenVictory");
-		aPlay.wait(2f);
-	}
-
-	// the player lets the creatures through, closing the hints on the way, until the defeat shows
-	private static void loseBattle(Play aPlay)
-	{
-		for (int i = 0; i < 300 && !(aPlay.shows("ResultLoseLbl") && aPlay.text("ResultLoseLbl") != ""); i++)
-		{
-			foreach (string hint in new string[] { "Blind", "Burnt", "Disable", "Frozen", "Vine" })
-				if (aPlay.shows("Panel_" + hint + "Tutorial"))
-					Engine.click(GameObject.Find("Panel_" + hint + "Tutorial"));
-			aPlay.wait(1f);
-		}
-		aPlay.wait(1.5f);
-	}
-
-	// a won battle's result screen, once its pop-ups are closed
-	private static void winQuest(Play aPlay, string aArea)
-	{
-		startBattle(aPlay, aArea);
-		winBattle(aPlay);
 		if (aPlay.shows("Panel_Dialogue"))
 			aPlay.click("DialogueSkipButton");
+	}
+
+	// the first quest won, its result screen's pop-ups closed
+	private static void winQuest(Play aPlay)
+	{
+		winBattle(aPlay);
 		aPlay.wait(8f);
 		aPlay.click("PopUpCompleteQuestOkButton");
 		aPlay.wait(4f);
@@ -79,14 +51,12 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			startBattle(play);
 			winBattle(play);
-			play.click("DialogueSkipButton");
 			play.wait(2f);
 			Assert.Equal("AREA 1-1", play.text("ResultAreaLbl"));
 			Assert.Equal("results_win_star", GameObject.Find("ResultProgressStarStar").GetComponent<UISprite>().spriteName);
 			play.wait(6f);
-			int score = play.player.getActionScore();
+			int score = CommonAPI.calculateStageScore(play.player.getPlayerTempPuzzleDamage(), play.player.getAreaQuest().getTotalCreatureHP(), play.player.getActionScore());
 			Assert.Equal(score.ToString(), play.text("ResultScoreScoreLbl"));
 			Assert.Equal("PLAYER1", play.text("ResultLeaderBoardItem0/LeaderBoardItemNameLbl"));
 			Assert.Equal(score.ToString(), play.text("ResultLeaderBoardItem0/LeaderBoardItemScoreLbl"));
@@ -111,10 +81,10 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			startBattle(play);
+			play.startBattle();
 			Assert.True(play.shows("BattleController"));
 			Assert.Equal(4, play.player.getMana());
-			loseBattle(play);
+			play.lose();
 			Assert.Equal("DEFEATED", play.text("ResultLoseLbl"));
 			Assert.Equal("1", play.text("ResultLoseRetryBombCounterLbl"));
 			play.click("ResultLoseRetryBombButton");
@@ -123,7 +93,7 @@ public class ResultTests
 			Assert.Equal(0, bombs(play));
 			Assert.Equal(4, play.player.getMana());
 
-			loseBattle(play);
+			play.lose();
 			Assert.Equal("2", play.text("ResultLoseRetryBombCounterLbl"));
 			play.click("ResultLoseRetryBombButton");
 			Assert.Equal("You do not have enough power-ups.", play.text("textGeneral"));
@@ -133,7 +103,7 @@ public class ResultTests
 				play.click("ResultLoseRetryManaButton");
 				play.wait(2f);
 				Assert.Equal(mana, play.player.getMana());
-				loseBattle(play);
+				play.lose();
 			}
 			play.click("ResultLoseRetryManaButton");
 			Assert.Equal("You do not have enough mana.", play.text("textGeneral"));
@@ -147,8 +117,8 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			startBattle(play);
-			loseBattle(play);
+			play.startBattle();
+			play.lose();
 			play.click("ResultLoseBackButton");
 			play.wait(1f);
 			Assert.True(play.shows("Panel_CustomizeCategory"));
@@ -163,11 +133,10 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			winQuest(play, "MissionArea0");
+			winQuest(play);
 			play.click("ResultContinueButton");
 			play.wait(1f);
-			startBattle(play, "MissionArea1");
-			winBattle(play);
+			winBattle(play, "MissionArea1");
 			play.wait(8f);
 			Assert.Equal("Defeat every creature in the woods.", play.text("PopUpCompleteQuestObjectiveLbl"));
 			Assert.Equal("10", play.text("PopUpCompleteQuestQuantityLbl"));
@@ -189,18 +158,17 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			winQuest(play, "MissionArea0");
+			winQuest(play);
 			int zel = play.player.getZel();
 			play.click("ResultContinueButton");
 			play.wait(1f);
-			startBattle(play, "MissionArea0");
 			winBattle(play);
-			play.click("DialogueSkipButton");
-			play.wait(8f);
+			play.wait(10f);
 			Assert.False(play.shows("Panel_PopUpCompleteQuest"));
 			Assert.True(GameObject.Find("ResultContinueBg").GetComponent<UITexture>().enabled);
-			Assert.Equal(zel, play.player.getZel());
+			Assert.Equal(zel + play.player.getBattleZel(), play.player.getZel());
 			play.click("ResultContinueButton");
+			play.wait(1f);
 			play.click("CustomizeNextButton");
 			Assert.Equal("1/5", play.text("MissionStarYellowLbl"));
 		}
@@ -212,7 +180,7 @@ public class ResultTests
 		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_play");
-			startBattle(play, "MissionArea0", false);
+			play.startBattle("MissionArea0", false);
 			Assert.Equal("The shore is full of imps today.", play.text("DialogueTextBoxDialogueLbl"));
 			play.click("DialogueTap");
 			Assert.Equal("Wickham", play.text("DialogueTextBoxNameLbl"));
@@ -221,8 +189,8 @@ public class ResultTests
 			play.wait(3f);
 			Assert.False(play.shows("Panel_Dialogue"));
 			Assert.True(play.shows("BattleController"));
-			winBattle(play);
-			play.wait(1f);
+			play.win();
+			play.wait(3f);
 			Assert.Equal("The shore is safe again!", play.text("DialogueTextBoxDialogueLbl"));
 			Assert.False(play.shows("Panel_Result"));
 			play.click("DialogueSkipButton");
@@ -257,11 +225,12 @@ public class ResultTests
 			play.wait(3f);
 			clicks(play, "DialogueTap", "DialogueTap");
 			play.wait(8f);
-			// the story battle is lost (two of its five creatures fall): back plays it again
+			// the story's mist beast cannot fall, so the story battle is lost: back plays the quest again
+			Assert.Equal("DEFEATED", play.text("ResultLoseLbl"));
 			clicks(play, "ResultLoseBackButton");
 			play.wait(3f);
-			winBattle(play);
-			play.wait(8f);
+			play.win();
+			play.wait(10f);
 			clicks(play, "PopUpCompleteQuestOkButton", "ResultContinueButton");
 			Assert.Equal(TutorialStatus.kTutorialStatusSpirit, play.player.getTutorialStatus());
 

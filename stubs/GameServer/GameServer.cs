@@ -28,7 +28,7 @@ public class GameServer
 	private static readonly int[] DAILY_QTY = { 500, 2, 1000, 5, 5, 2000, 20 };
 	//the other names on every leaderboard
 	private static readonly string[] RIVAL_NAMES = { "LUNA", "KAITO", "MIRA" };
-	private static readonly int[] RIVAL_SCORES = { 6000, 3500, 1500 };
+	private static readonly int[] RIVAL_SCORES = { 1400, 1000, 600 };
 	private static readonly string[] RIVAL_SUITS = { "50010", "50020", "50000" };
 	//a 1x1 picture for the announcement and mystery box images
 	private static readonly byte[] PICTURE = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
