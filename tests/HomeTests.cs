@@ -158,9 +158,9 @@ public class HomeTests
 	[Fact]
 	public void medalPopupFromTheStatsBarClosesOrJumpsToMysteryBoxes()
 	{
-		using (Play play = Play.home())
+		using (Play play = Play.pastTutorial())
 		{
-			view.startStats();
+			play.click("button_play");
 			play.wait(1f);
 			play.click("PlayerStatMedal");
 			Assert.Equal("MEDALS", play.text("MedalPopUpTitleLbl"));

@@ -11,7 +11,7 @@ public class InboxTests
 	[Fact]
 	public void inboxOpensFromHomeOrStatsBarAndBrowsesTabsWithTheirCounts()
 	{
-		using (Play play = Play.home())
+		using (Play play = Play.pastTutorial())
 		{
 			play.click("button_mail");
 			Assert.Equal("Welcome gift: 2 mana.", play.text("inbox_system0/system_text"));
@@ -27,7 +27,7 @@ public class InboxTests
 			Assert.False(play.shows("inbox_collect0"));
 			play.click("button_dismiss");
 			Assert.False(play.shows("Panel_InboxPopup"));
-			GameObject.Find("ViewController").GetComponent<ViewController>().startStats();
+			play.click("button_play");
 			play.wait(1f);
 			play.click("PlayerStatInbox");
 			Assert.Equal("2", play.text("collect_count"));
