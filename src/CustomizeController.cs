@@ -102,10 +102,6 @@ public class CustomizeController : MonoBehaviour {
 		if(GameObject.Find("Panel_CustomizeMountPopUp") != null){
 			updateScreenMountPopUp();
 		}
-		GameObject statsController = GameObject.Find("StatsController");
-		if(statsController != null){
-			statsController.GetComponent<StatsController>().updateScreenPlayerStats();
-		}
 	}
 
 	public void moveScreenCategoryIntoScreenLeft(){

@@ -124,7 +124,6 @@ public class ItemMallController : MonoBehaviour {
 		}
 		if(GameObject.Find("StatsController") != null){
 			GameObject.Find("StatsController").GetComponent<StatsController>().updateScreenPlayerStats();
-			GameObject.Find("StatsController").GetComponent<StatsController>().updateMysteryBoxExclaimationMark();
 		}
 		if(GameObject.Find("mallContent") != null){
 			LoadContent(contentType);
