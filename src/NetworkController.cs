@@ -328,6 +328,7 @@ public class NetworkController : MonoBehaviour {
 	public void sendClaimInboxOne(string aInboxId, string aCategory){
 		send("sendClaimInboxOne", data("inboxID", aInboxId, "category", aCategory), delegate(string aBody, JSON aValue) {
 			getController<InboxController>().claimInboxGift(aBody);
+			if(has(aValue, "Player")) setPlayerStats(aValue.ToJSON("Player"));
 		}, delegate(string aError) {
 			showError(aError);
 			getController<InboxController>().enableClaimButtonBack();
@@ -337,6 +338,7 @@ public class NetworkController : MonoBehaviour {
 	public void sendClaimInboxAll(string aCategory, List<string> aIds){
 		send("sendClaimInboxAll", data("category", aCategory, "ids", aIds), delegate(string aBody, JSON aValue) {
 			getController<InboxController>().claimAllInboxGift(aBody);
+			if(has(aValue, "Player")) setPlayerStats(aValue.ToJSON("Player"));
 		});
 	}
 

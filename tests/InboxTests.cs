@@ -38,10 +38,10 @@ public class InboxTests
 	[Fact]
 	public void claimingOneGiftGivesItAndTheRowGoes()
 	{
-		using (Play play = Play.home())
+		using (Play play = Play.pastTutorial())
 		{
 			int mana = play.player.getMana(), shard = play.player.getShard(), zel = play.player.getZel(), boxes = play.player.getTotalMysteryBox();
-			play.click("button_mail");
+			openFromStatsBar(play);
 			play.click("inbox_system0/button_systemClaim");
 			Assert.Equal("You received 2 Mana!", play.text("textGeneral"));
 			play.click("button_ok");
@@ -54,6 +54,7 @@ public class InboxTests
 			Assert.Equal("1", play.text("system_count"));
 			Assert.Equal(new[] { mana + 2, shard + 10, zel + 500, boxes + 1 },
 				new[] { play.player.getMana(), play.player.getShard(), play.player.getZel(), play.player.getTotalMysteryBox() });
+			Assert.Equal(statsBar(zel + 500, shard + 10, mana + 2), statsBar(play));
 			Assert.Equal(3, play.data.getPowerUpByRefId("201").getQuantity());
 			Assert.Equal(2, play.data.getMaterialByRefId("102").getQuantity());
 			Assert.True(play.data.getSuitByRefId("50040").getIsOwned());
@@ -64,6 +65,7 @@ public class InboxTests
 			play.click("inbox_collect0/button_inboxClaim");
 			Assert.Equal("You collected 1 Mana!", play.text("textGeneral"));
 			Assert.Equal(mana + 3, play.player.getMana());
+			Assert.Equal(statsBar(zel + 500, shard + 10, mana + 3), statsBar(play));
 			play.click("button_ok");
 			Assert.Equal("SEND BACK", play.text("inbox_collect0/button_inboxSendBack/label"));
 		}
@@ -73,20 +75,21 @@ public class InboxTests
 	[Fact]
 	public void claimAllEmptiesTheTabForGood()
 	{
-		using (Play play = Play.home())
+		using (Play play = Play.pastTutorial())
 		{
-			int mana = play.player.getMana();
-			play.click("button_mail");
+			int mana = play.player.getMana(), shard = play.player.getShard(), zel = play.player.getZel();
+			openFromStatsBar(play);
 			play.click("inboxButton_1collect");
 			play.click("inbox_ClaimAll");
 			Assert.Equal("You collected 3 Mana!", play.text("textGeneral"));
 			play.click("button_ok");
 			Assert.Equal(mana + 3, play.player.getMana());
+			Assert.Equal(statsBar(zel, shard, mana + 3), statsBar(play));
 			Assert.False(play.shows("inbox_collect0"));
 			Assert.False(play.shows("collect_number"));
 			Assert.False(GameObject.Find("inbox_ClaimAll").GetComponent<UIButton>().isEnabled);
 			play.click("button_dismiss");
-			play.click("button_mail");
+			play.click("PlayerStatInbox");
 			play.click("inboxButton_1collect");
 			Assert.False(play.shows("inbox_collect0"));
 			Assert.True(GameObject.Find("noMsgLabel").GetComponent<UILabel>().enabled);
@@ -146,6 +149,17 @@ public class InboxTests
 			Assert.True(GameObject.Find("inbox_collect0/button_inboxClaim").GetComponent<UIButton>().isEnabled);
 		}
 	}
+
+	private static void openFromStatsBar(Play aPlay)
+	{
+		aPlay.click("button_play");
+		aPlay.wait(1f);
+		aPlay.click("PlayerStatInbox");
+	}
+
+	private static string[] statsBar(int aZel, int aShard, int aMana) { return new[] { "" + aZel, "" + aShard, aMana + "/5" }; }
+
+	private static string[] statsBar(Play aPlay) { return new[] { aPlay.text("ZelLbl"), aPlay.text("ShardLbl"), aPlay.text("ManaLbl") }; }
 
 	// the server drops the player's messages, as it does when they expire
 	private static void expireAllMessages(Play aPlay)
