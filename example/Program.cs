@@ -121,6 +121,7 @@ public static class Program
 			return false;
 		UILabel label = aObject.GetComponent<UILabel>();
 		Collider collider = aObject.GetComponent<Collider>();
+		UIWidget widget = aObject.GetComponent<UIWidget>();
 		string line = aObject.name;
 		bool shown = false;
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
@@ -128,7 +129,7 @@ public static class Program
 			line += ": \"" + label.text.Replace("\n", " ") + "\"";
 			shown = true;
 		}
-		if (collider != null && collider.enabled)
+		if (collider != null && collider.enabled && (widget == null || widget.enabled))
 		{
 			UISprite picture = aObject.GetComponent<UISprite>();
 			if (picture != null && picture.enabled && !string.IsNullOrEmpty(picture.spriteName))

@@ -262,6 +262,8 @@ public class PreparationTests
 		using (Play play = prepare())
 		{
 			play.click("CustomizePreviewPowerUp1Button");
+			// none owned: the plus button is hidden and takes no touch
+			Assert.False(Engine.click(GameObject.Find("PowerUpItem1/PowerUpSelectPlusButton")));
 			play.click("PowerUpItem0/PowerUpSelectPlusButton");
 			Assert.Equal("Bomb", play.text("CustomizePreviewPowerUp1Lbl"));
 			Assert.False(GameObject.Find("PowerUpItem0/PowerUpSelectPlusButton").GetComponent<Collider>().enabled);

@@ -54,6 +54,7 @@ public class ResultTests
 			winBattle(play);
 			play.wait(2f);
 			Assert.Equal("AREA 1-1", play.text("ResultAreaLbl"));
+			Assert.False(Engine.click(GameObject.Find("ResultContinueButton")));
 			Assert.Equal("results_win_star", GameObject.Find("ResultProgressStarStar").GetComponent<UISprite>().spriteName);
 			play.wait(6f);
 			int score = CommonAPI.calculateStageScore(play.player.getPlayerTempPuzzleDamage(), play.player.getAreaQuest().getTotalCreatureHP(), play.player.getActionScore());

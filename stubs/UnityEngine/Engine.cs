@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop (not a Unity API): the scene's root objects, the frames that
 // run Awake, OnEnable, Start, Update, Invoke and coroutines, deferred Destroy, and NGUI's touch
-// (a click on an object with an enabled collider). The start and the tests drive it.
+// (a click on an object with an enabled collider and, if it has one, an enabled widget). The start and
+// the tests drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -373,6 +374,10 @@ namespace UnityEngine
 				return false;
 			Collider collider = aObject.GetComponent<Collider>();
 			if (collider == null || !collider.enabled)
+				return false;
+			// the camera passes over a widget that is not drawn
+			UIWidget widget = aObject.GetComponent<UIWidget>();
+			if (widget != null && !widget.enabled)
 				return false;
 			aObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			aObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
