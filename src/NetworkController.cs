@@ -97,6 +97,17 @@ public class NetworkController : MonoBehaviour {
 			aPlayer.ToString("triggeredTutorial"));
 	}
 
+	//the account's details into the player who is there, what the player owns kept
+	private void updatePlayer(JSON aPlayer){
+		getGame().setPlayerStats(aPlayer.ToString("playerID"), aPlayer.ToString("socialID"), aPlayer.ToString("deviceID"),
+			toInt(aPlayer, "zel"), toInt(aPlayer, "shard"), toInt(aPlayer, "mana"), toInt(aPlayer, "medal"),
+			aPlayer.ToString("lastManaUpdateTime"), aPlayer.ToString("name"), aPlayer.ToString("socialType"),
+			CommonAPI.getSocialRewardType(aPlayer.ToString("socialReward")),
+			CommonAPI.getLanguageType(aPlayer.ToString("language")),
+			CommonAPI.getTutorialStatus(aPlayer.ToString("tutorialStatus")),
+			CommonAPI.getTutorialProgressStatus(aPlayer.ToString("tutorialProgressStatus")));
+	}
+
 	//puts the currencies the answer carries into the player and refreshes the stats bar
 	private void setPlayerStats(JSON aPlayer){
 		Player player = getGame().getPlayer();
@@ -199,10 +210,14 @@ public class NetworkController : MonoBehaviour {
 			if(Convert.ToBoolean(aValue.ToString("existing"))){
 				getViewController().showAssetDownloadPopup(AssetDownloadPopupType.AssetDownloadPopupTypeFacebookExist);
 			}else{
-				finishCreatePlayer(aValue);
+				//from the home screen's social popup the player stays, with the account
+				bool home = GameObject.Find("AssetDownloadController") == null;
+				if(home) updatePlayer(aValue.ToJSON("Player"));
+				else finishCreatePlayer(aValue);
 				if(has(aValue, "socialReward")){
 					getViewController().showAssetDownloadPopup(AssetDownloadPopupType.AssetDownloadPopupTypeShard);
 				}
+				if(home) getViewController().closeSocialPopup();
 			}
 		}, retryPopup(RetryDlFunctionType.RetryDlFunctionTypeSendCreateWithFB, aFbResult));
 	}

@@ -1,13 +1,12 @@
-// The home screen's pop-ups: announcements, daily login, settings, social, invite, quit, medals, promo code.
+// The home screen's pop-ups: announcements, daily login, settings, social, invite, quit, medals.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class HomeTests
 {
-	private static ViewController view { get { return GameObject.Find("ViewController").GetComponent<ViewController>(); } }
-
 	// both announcements read and closed
 	private static void readAnnouncements(Play aPlay)
 	{
@@ -126,6 +125,32 @@ public class HomeTests
 		}
 	}
 
+	// J06: a login to the Facebook stand-in, given an account by this test only, connects the same player
+	[Fact]
+	public void socialPopupConnectKeepsThePlayerAndGivesTheShardReward()
+	{
+		using (Play play = Play.home())
+		{
+			string id = play.player.getPlayerId();
+			int shard = play.player.getShard(), spirits = play.player.getSpiritArray().Count;
+			play.click("button_friends");
+			FacebookCombo.setAccount(new Dictionary<string, object> { { "id", "100200300" }, { "name", "Kai Tanaka" } });
+			try {
+				play.click("button_connect");
+			} finally {
+				FacebookCombo.setAccount(null);
+			}
+			Assert.False(play.shows("Panel_SocialPopup"));
+			Assert.Equal("You received 200 shards for connecting with Facebook!", play.text("textShardReward"));
+			Assert.Equal(new[] { id, "100200300" }, new[] { play.player.getPlayerId(), play.player.getSocialId() });
+			Assert.Equal(new[] { shard + 200, spirits }, new[] { play.player.getShard(), play.player.getSpiritArray().Count });
+			play.click("button_ok");
+			Assert.False(play.shows("Panel_AssetDownloadPopup"));
+			Assert.True(play.shows("Panel_HomePage"));
+			Assert.False(GameObject.Find("blackmask").GetComponent<BoxCollider>().enabled);
+		}
+	}
+
 	[Fact]
 	public void inviteFriendsWithoutSocialIdAsksToConnect()
 	{
@@ -170,32 +195,6 @@ public class HomeTests
 			play.click("MedalPopUpMysteryBoxButton");
 			Assert.False(play.shows("Panel_MedalPopUp"));
 			Assert.True(play.shows("MysteryBoxCon"));
-		}
-	}
-
-	[Fact]
-	public void promoCodeRewardShowsTheServersCodeToMailAndItsSite()
-	{
-		using (Play play = Play.home())
-		{
-			view.addUnlockPopup(UnlockPopUpType.kUnlockPopUpTypePromoCode, "");
-			view.startUnlockPopUp();
-			play.wait(1f);
-			string code = play.text("CardnoLabel").Substring("Code: ".Length);
-			Assert.StartsWith("SH", code);
-			Assert.Matches("^PIN: [0-9]{4}$", play.text("PINnoLabel"));
-			play.click("button_sendEmail");
-			Assert.Contains(code, Engine.openedUrls[Engine.openedUrls.Count - 1]);
-			Assert.StartsWith("mailto:", Engine.openedUrls[Engine.openedUrls.Count - 1]);
-			play.click("button_websiteLink");
-			Assert.Equal(play.data.getConstant("THAI_PROMO_WEB_URL"), Engine.openedUrls[Engine.openedUrls.Count - 1]);
-			play.click("button_dismiss");
-			Assert.False(play.shows("Panel_PromoCodePopup"));
-
-			view.addUnlockPopup(UnlockPopUpType.kUnlockPopUpTypePromoCode, "");
-			view.startUnlockPopUp();
-			play.wait(1f);
-			Assert.Equal("Code: " + code, play.text("CardnoLabel"));
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // After the battle: the result screen (victory, defeat, retry, leave), quest rewards and unlock pop-ups,
 // the story dialogues around a quest, and the first-run tutorial.
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,38 @@ public class ResultTests
 			Assert.False(play.shows("Panel_Result"));
 			play.click("CustomizeNextButton");
 			Assert.Equal("1/5", play.text("MissionStarYellowLbl"));
+		}
+	}
+
+	// J18: the first clear of Sharp Eye, the accuracy quest of 1-1, gives a promo code; the second does not
+	[Fact]
+	public void promoCodeQuestShowsTheServersCodeToMailAndItsSite()
+	{
+		using (Play play = Play.pastTutorial(p => { foreach (JObject quest in p["quests"]) if ((string)quest["refID"] == "1001003") quest["status"] = "UNLOCK"; }))
+		{
+			play.click("button_play");
+			clicks(play, "CustomizeNextButton", "MissionArea0", "MissionQuestSub2", "MissionDetailPlayBg");
+			play.wait(7f);
+			play.win();
+			play.wait(10f);
+			play.click("PopUpCompleteQuestOkButton");
+			play.wait(2f);
+			string code = play.text("CardnoLabel").Substring("Code: ".Length);
+			Assert.StartsWith("SH", code);
+			Assert.Matches("^PIN: [0-9]{4}$", play.text("PINnoLabel"));
+			play.click("button_sendEmail");
+			Assert.Contains(code, Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			Assert.StartsWith("mailto:", Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			play.click("button_websiteLink");
+			Assert.Equal(play.data.getConstant("THAI_PROMO_WEB_URL"), Engine.openedUrls[Engine.openedUrls.Count - 1]);
+			play.click("button_dismiss");
+			Assert.False(play.shows("Panel_PromoCodePopup"));
+			play.click("ResultContinueButton");
+			clicks(play, "CustomizeNextButton", "MissionArea0", "MissionQuestSub2", "MissionDetailPlayBg");
+			play.wait(7f);
+			play.win();
+			play.wait(12f);
+			Assert.False(play.shows("Panel_PromoCodePopup"));
 		}
 	}
 

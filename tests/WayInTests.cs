@@ -1,5 +1,6 @@
 // The way in: first launch, language, nickname, errors on the way, and the second launch.
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,26 @@ public class WayInTests
 			Assert.Equal("ABC1", play.text("InputNameInputLbl"));
 			play.click("InputNameConfirmButton");
 			Assert.True(play.shows("Panel_HomePage"));
+		}
+	}
+
+	// J05: the server's saved state offers a newer client
+	[Fact]
+	public void newerVersionOnTheServerAsksForTheDownloadFromTheStore()
+	{
+		using (Play play = Play.home())
+		{
+			Scene.stop();
+			string file = Path.Combine(play.folder, "server", "players.json");
+			JObject saved = JObject.Parse(File.ReadAllText(file));
+			saved["clientVersion"] = "1.4.0";
+			File.WriteAllText(file, saved.ToString());
+			Scene.start(play.folder);
+			play.wait(3f);
+			Assert.Equal("A new version of Spirit Horizon is available. Please download it to continue.", play.text("textNewVersion"));
+			Assert.False(play.shows("Panel_HomePage"));
+			play.click("button_download");
+			Assert.Equal("market://details?id=com.examplepublisher.spirithorizonsea", Engine.openedUrls[Engine.openedUrls.Count - 1]);
 		}
 	}
 

@@ -18,7 +18,6 @@ using Newtonsoft.Json.Linq;
 public class GameServer
 {
 	private const string DATE_FORMAT = "yyyy-MM-dd HH:mm:ss";
-	private const string CLIENT_VERSION = "1.3.3";
 	//error answers: errorMsg is a text refID of the reference data, errorCode its place here
 	private static readonly string[] ERRORS = { "unknownPlayer", "notEnoughShard", "notEnoughZel", "notEnoughMana", "notEnoughStar",
 		"notEnoughMaterial", "nothingToClaim", "noMysteryBox", "maxLevel", "alreadyOwned", "notOwned", "paymentFailed", "unknownAction", "notEnoughPowerUp" };
@@ -36,6 +35,7 @@ public class GameServer
 	private string dataFolder;
 	private JObject refData;
 	private int nextID;
+	private string clientVersion;
 	private Dictionary<string, PlayerState> players;
 	private TcpListener listener;
 	private Random random = new Random();
@@ -49,6 +49,8 @@ public class GameServer
 	private class SavedState
 	{
 		public int nextID = 100001;
+		//the version the store offers: one other than the game's makes it ask for the download
+		public string clientVersion = "1.3.3";
 		public Dictionary<string, PlayerState> players = new Dictionary<string, PlayerState>();
 	}
 
@@ -63,6 +65,7 @@ public class GameServer
 			saved = JsonConvert.DeserializeObject<SavedState>(File.ReadAllText(getPlayersFile()));
 		}
 		nextID = saved.nextID;
+		clientVersion = saved.clientVersion;
 		players = saved.players;
 	}
 
@@ -271,6 +274,7 @@ public class GameServer
 	{
 		SavedState saved = new SavedState();
 		saved.nextID = nextID;
+		saved.clientVersion = clientVersion;
 		saved.players = players;
 		Directory.CreateDirectory(dataFolder);
 		File.WriteAllText(getPlayersFile(), JsonConvert.SerializeObject(saved, Formatting.Indented));
@@ -286,7 +290,7 @@ public class GameServer
 		case "sendToWELVONIX":
 			return createWithPublisher(aPlayerId, aData);
 		case "getRefURL":
-			return new JObject { { "refDataVersion", "1" }, { "clientVersion", CLIENT_VERSION },
+			return new JObject { { "refDataVersion", "1" }, { "clientVersion", clientVersion },
 				{ "refDataURL", aUrl.GetLeftPart(UriPartial.Path) + "?action=getRefData" } };
 		case "getRefData":
 			return null;
@@ -919,6 +923,9 @@ public class GameServer
 		case "PET":
 			own(aPlayer.pets, refId);
 			aRewards.Add(reward("PET", refId));
+			break;
+		case "PROMO_CODE":
+			aRewards.Add(reward("PROMO_CODE", refId));
 			break;
 		default:
 			addCurrency(aPlayer, (string)aQuest["rewardType"], qty);
