@@ -120,8 +120,6 @@ public static class Program
 		if (!aObject.activeInHierarchy || !Engine.onScreen(aObject))
 			return false;
 		UILabel label = aObject.GetComponent<UILabel>();
-		Collider collider = aObject.GetComponent<Collider>();
-		UIWidget widget = aObject.GetComponent<UIWidget>();
 		string line = aObject.name;
 		bool shown = false;
 		if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
@@ -129,7 +127,7 @@ public static class Program
 			line += ": \"" + label.text.Replace("\n", " ") + "\"";
 			shown = true;
 		}
-		if (collider != null && collider.enabled && (widget == null || widget.enabled))
+		if (Engine.touchable(aObject))
 		{
 			UISprite picture = aObject.GetComponent<UISprite>();
 			if (picture != null && picture.enabled && !string.IsNullOrEmpty(picture.spriteName))

@@ -366,18 +366,21 @@ namespace UnityEngine
 			return scale.x != 0f && scale.y != 0f && Math.Abs(aObject.transform.position.y) < 700f;
 		}
 
-		// sends OnPress and OnClick to aObject as NGUI's camera does; refused unless the object is
-		// active, on the screen and has an enabled collider
-		public static bool click(GameObject aObject)
+		// whether NGUI's camera would touch aObject: active, on the screen, with an enabled collider, and
+		// its own widget, if it has one, drawn (the camera passes over a widget that is not)
+		public static bool touchable(GameObject aObject)
 		{
 			if (aObject == null || !aObject.activeInHierarchy || !onScreen(aObject))
 				return false;
 			Collider collider = aObject.GetComponent<Collider>();
-			if (collider == null || !collider.enabled)
-				return false;
-			// the camera passes over a widget that is not drawn
 			UIWidget widget = aObject.GetComponent<UIWidget>();
-			if (widget != null && !widget.enabled)
+			return collider != null && collider.enabled && (widget == null || widget.enabled);
+		}
+
+		// sends OnPress and OnClick to aObject as NGUI's camera does; refused unless it is touchable
+		public static bool click(GameObject aObject)
+		{
+			if (!touchable(aObject))
 				return false;
 			aObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			aObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
