@@ -117,6 +117,8 @@ public class AreaQuest {
 	
 	public void setCreatureList(List<Creature> aQueue) {
 		this.creatureQueue = aQueue;
+		this.stageTotalHP = 0;
+		this.waveBoss = null;
 		
 		foreach(Creature creature in this.creatureQueue) {
 			if(creature.getCreatureType() == CreatureType.kCreatureTypeBoss) {

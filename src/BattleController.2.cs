@@ -214,7 +214,7 @@ public partial class BattleController : MonoBehaviour {
 			
 			int enemyCount = 0;
 			foreach (GameObject enemyObj in enemyObjectArray) {
-				if (enemyObj.transform.localPosition.x >= leftMost && enemyObj.transform.localPosition.x <= rightMost) {
+				if (enemyCount < maxEnemyNum && enemyObj.transform.localPosition.x >= leftMost && enemyObj.transform.localPosition.x <= rightMost) {
 					selectedIndices.Add(enemyCount);
 				}
 				enemyCount ++;
@@ -340,7 +340,7 @@ public partial class BattleController : MonoBehaviour {
 				TweenPosition enemyTweenPosition = enemyPrefab.GetComponent<TweenPosition>();
 				stenTween = enemyTweenPosition;
 
-				float moveDuration = 350 / enemyPrefab.transform.localPosition.x / (destination / enemyPrefab.transform.localPosition.x);
+				float moveDuration = (enemyPrefab.transform.localPosition.x - 350) / (enemyPrefab.transform.localPosition.x - destination);
 				commonScreenObject.tweenPosition(enemyTweenPosition, enemyPrefab.transform.localPosition, new Vector3(350, enemyHeight, 0), moveDuration, gameObject, "showStenTutorial");
 
 				newEnemy.setImmortal();
@@ -514,7 +514,7 @@ public partial class BattleController : MonoBehaviour {
 				destroyFlownObj = GameObject.Find("Enemy" + flownIndex);
 			}
 			
-			flownEnemyObjectArray.Remove(destroyFlownObj);
+			flownEnemyObjectArray.RemoveAt(0);
 			flownEnemyIndexArray.RemoveAt(0);
 			
 			commonScreenObject.destroyPrefabImmediate(destroyFlownObj);

@@ -357,7 +357,7 @@ public partial class BattleController : MonoBehaviour
   }
   
   private void startBossSkill() {
-    if(bossSkillInterval > 0) StartCoroutine(doBossSkill());
+    if(bossSkillInterval > 0) StartCoroutine("doBossSkill");
   }
   
   private void stopBossSkill() {
@@ -484,7 +484,7 @@ public partial class BattleController : MonoBehaviour
   }
   
   private void startMountEffect() {
-    StartCoroutine(mountEffectHandler());
+    StartCoroutine("mountEffectHandler");
   }
   
   private IEnumerator mountEffectHandler() {

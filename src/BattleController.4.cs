@@ -196,6 +196,7 @@ public partial class BattleController : MonoBehaviour
 				fader.enabled = false;
 			}
 			multiScale.enabled = false;
+			multiLabel.text = "1";
 			comboLabel.alpha = 0;
 			comboComposite.alpha = 0;
 			multiLabel.alpha = 0;

@@ -129,7 +129,7 @@ public partial class BattleController : MonoBehaviour
 
 		if (avatarRootObject != null) {
 			// Suits
-			GameObject suitObject = GameObject.Find ("OpponentSuit" + aSuit.getSuitRefId ());
+			GameObject suitObject = findOpponentObject (avatarRootObject, "OpponentSuit");
 			if (suitObject != null) {
 				commonScreenObject.destroyPrefabImmediate (suitObject);
 			}
@@ -140,7 +140,7 @@ public partial class BattleController : MonoBehaviour
 			commonScreenObject.queueAnimation (suitAnim, "Idle");
 
 			// Mounts
-			GameObject mountObject = GameObject.Find ("OpponentMount" + aMount.getMountRefId ());
+			GameObject mountObject = findOpponentObject (avatarRootObject, "OpponentMount");
 			if (mountObject != null) {
 				commonScreenObject.destroyPrefabImmediate (mountObject);
 			}
@@ -151,7 +151,7 @@ public partial class BattleController : MonoBehaviour
 			commonScreenObject.queueAnimation (mountAnim, "Idle");
 
 			// Pets
-			GameObject petObject = GameObject.Find ("OpponentPet" + aPet.getPetRefId ());
+			GameObject petObject = findOpponentObject (avatarRootObject, "OpponentPet");
 			if (petObject != null) {
 				commonScreenObject.destroyPrefabImmediate (petObject);
 			}
@@ -163,6 +163,17 @@ public partial class BattleController : MonoBehaviour
 
 			moveAvatarIntoScreenOpponent (suitObject, mountObject, petObject);
 		}
+	}
+
+	// the opponent's suit, mount or pet now on the avatar root, whichever its id
+	private GameObject findOpponentObject (GameObject aRoot, string aPrefix)
+	{
+		foreach (Transform child in aRoot.transform) {
+			if (child.name.StartsWith (aPrefix)) {
+				return child.gameObject;
+			}
+		}
+		return null;
 	}
 
 	private void moveAvatarIntoScreen (GameObject aPlayerSuit, GameObject aPlayerMount, GameObject aPlayerPet)

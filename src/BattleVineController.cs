@@ -308,7 +308,7 @@ public class BattleVineController : MonoBehaviour
 
         Color color = VineBg.GetComponent<UISprite>().color;
 
-        color.a++;
+        color.a = 1;
 
         if (VineBg.GetComponent<UISprite>().color.a < 1)
         {

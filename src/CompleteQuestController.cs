@@ -87,12 +87,12 @@ public class CompleteQuestController: MonoBehaviour
 	}
 	
 	private void rotateGlowComplete(){
-		rotateGlow(rotateFlip);
 		if(rotateFlip == false){
 			rotateFlip = true;
 		}else{
 			rotateFlip = false;
 		}
+		rotateGlow(rotateFlip);
 	}
 	
 	//Ok click

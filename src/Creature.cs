@@ -192,6 +192,7 @@ public class Creature {
 		
 		if(this.creatureHp <= 0 && this.isImmortal) {
 			this.creatureHp = 1;
+			dmg--;
 		}
 		
 		return dmg;
@@ -213,6 +214,7 @@ public class Creature {
 			
 			if(this.creatureHp <= 0 && this.isImmortal) {
 				this.creatureHp = 1;
+				dmg--;
 			}
 		}
 		
@@ -221,6 +223,7 @@ public class Creature {
 	
 	public int decreaseHpTo(int decreaseTo) {
 		
+		int hpBefore = this.creatureHp;
 		int dmg = this.creatureHp - decreaseTo;
 		
 		if(dmg > 0) {
@@ -231,7 +234,7 @@ public class Creature {
 			this.creatureHp = 1;
 		}
 		
-		return dmg;
+		return hpBefore - this.creatureHp;
 	}
 	
 	public void setBattleIndex(int aIndex) {

@@ -124,6 +124,6 @@ public class Mount
 	}
 	
 	public int getHitDamage(){
-		return UnityEngine.Random.Range(minAttack, maxAttack);
+		return UnityEngine.Random.Range(minAttack, maxAttack + 1);
 	}
 }
