@@ -44,7 +44,10 @@ public static class Program
 			case "quit":
 				return false;
 			case "wait":
-				Engine.run(parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 1f);
+				float seconds = 1f;
+				if (parts.Length > 1 && !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+					goto default;
+				Engine.run(seconds);
 				return true;
 			case "back":
 				Input.pressKey(KeyCode.Escape);

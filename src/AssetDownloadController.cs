@@ -202,7 +202,7 @@ public class AssetDownloadController : MonoBehaviour
 
     private void setLoadingBar(float aVal)
 	{
-        PercentageBar.value += aVal;
+        PercentageBar.value = aVal;
         loadingLabel.text = Mathf.Round(aVal * 100).ToString();
 	}
 }

@@ -68,6 +68,7 @@ public class InviteFriendsController : MonoBehaviour
 		private void getFriendsHandler(string error, object result) {
 				if (error != null) {
 						CommonAPI.debug("error:"+ error);
+						GameObject.Find("ViewController").GetComponent<ViewController>().showGeneralPopup(GeneralPopupType.GeneralPopupTypeGeneral, game.getGameData().getTextByRefId("facebookError"), null, 0);
 				} else {
 						Dictionary<string, object> hashResult = (Dictionary<string, object>)result;
 						filterFriendsInstalled(hashResult);
@@ -76,7 +77,7 @@ public class InviteFriendsController : MonoBehaviour
 
 		private void filterFriendsInstalled(Dictionary<string, object> hashResult) {
 				WyrmTale.JSON validJson = new WyrmTale.JSON();
-				validJson.serialized = hashResult.ToString();
+				validJson.serialized = Prime31.Json.encode(hashResult);
 				WyrmTale.JSON[] arrJson = validJson.ToArray<WyrmTale.JSON>("data");
 				List<string> installedIDs = new List<string>();
 				List<string> uninstalledIDs = new List<string>();
@@ -119,10 +120,10 @@ public class InviteFriendsController : MonoBehaviour
 
 		void requestCompleted(string url) {
 				CommonAPI.debug("dialogCompletedWithUrlEvent: "+url);
-				string remainingUrl = url;
+				string remainingUrl = url + "&";
 				List<string> list = new List<string>();
 				bool check = true;
-				while (remainingUrl.Contains("&")) {
+				while (remainingUrl.Contains("=")) {
 						string idFriend = remainingUrl.Substring(remainingUrl.IndexOf('=')+1, remainingUrl.IndexOf('&')-remainingUrl.IndexOf('=')-1);
 						list.Add(idFriend);
 						remainingUrl = remainingUrl.Substring(remainingUrl.IndexOf('&')+1);

@@ -107,7 +107,9 @@ public class MetapsPluginAndroid : MonoBehaviour {
     {
         if (retrievePoints != null)
         {
-            var offer = new Offer(Factory.CallStatic<AndroidJavaObject>("buildOfferFromJson", offerJsonString));
+            var androidOffer = Factory.CallStatic<AndroidJavaObject>("buildOfferFromJson", offerJsonString);
+            var offer = new Offer(androidOffer);
+            androidOffer.Dispose();
             retrievePoints(offer.RewardEndUser, offer);
         }
     }
@@ -116,7 +118,9 @@ public class MetapsPluginAndroid : MonoBehaviour {
     {
         if (finalizeOfferOnError != null)
         {
-            var offer = new Offer(Factory.CallStatic<AndroidJavaObject>("finalizeOfferOnError", offerJsonString));
+            var androidOffer = Factory.CallStatic<AndroidJavaObject>("finalizeOfferOnError", offerJsonString);
+            var offer = new Offer(androidOffer);
+            androidOffer.Dispose();
             finalizeOfferOnError(offer);
         }
     }

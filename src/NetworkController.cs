@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using WyrmTale;
 
@@ -155,7 +156,7 @@ public class NetworkController : MonoBehaviour {
 			AreaQuest quest = gameData.getQuestByRefId(row.ToString("areaQuestRefID"));
 			quest.setAreaQuestId(row.ToString("areaQuestID"));
 			quest.setQuestStatus(CommonAPI.getQuestStatus(row.ToString("status")));
-			quest.setAccuracy(float.Parse(row.ToString("accuracy")));
+			quest.setAccuracy(float.Parse(row.ToString("accuracy"), CultureInfo.InvariantCulture));
 			quest.setMaxHpLeft(toInt(row, "maxHpLeft"));
 			quest.setMaxCombo(toInt(row, "maxCombo"));
 			quest.setDashCompleted(toInt(row, "dashCompleted"));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 
@@ -117,6 +118,7 @@ public class RefDataController : MonoBehaviour {
 			processRefPet(responsevalues.RefPet);
 			//+++++++++++++++++++++++++++++++++
 			
+			game.getGameData().sortDialogue();
 		} 
 		catch(Exception e)
 		{
@@ -270,10 +272,10 @@ public class RefDataController : MonoBehaviour {
 			string name = data.speakerName;
 			string imagename = data.imageName;
 			string effect = data.effect;
-			float x = float.Parse(data.x);
-			float y = float.Parse(data.y);
-			float width = float.Parse(data.width);
-			float height = float.Parse(data.height);
+			float x = float.Parse(data.x, CultureInfo.InvariantCulture);
+			float y = float.Parse(data.y, CultureInfo.InvariantCulture);
+			float width = float.Parse(data.width, CultureInfo.InvariantCulture);
+			float height = float.Parse(data.height, CultureInfo.InvariantCulture);
 			int flip = int.Parse(data.flip);
 			int dialogueorder = int.Parse(data.orderOfDialogue);
 			PositionType position = CommonAPI.getPositionType(data.position);
@@ -297,10 +299,10 @@ public class RefDataController : MonoBehaviour {
 					string itemname = scenedata.item;
 					string sceneeffect = scenedata.effect;
 					int framerate = int.Parse(scenedata.framerate);
-					float sceneimagex = float.Parse(scenedata.x);
-					float sceneimagey = float.Parse(scenedata.y);
-					float scenescale = float.Parse(scenedata.scale);
-					float sceneflip = float.Parse(scenedata.flip);
+					float sceneimagex = float.Parse(scenedata.x, CultureInfo.InvariantCulture);
+					float sceneimagey = float.Parse(scenedata.y, CultureInfo.InvariantCulture);
+					float scenescale = float.Parse(scenedata.scale, CultureInfo.InvariantCulture);
+					float sceneflip = float.Parse(scenedata.flip, CultureInfo.InvariantCulture);
 					SceneType type = CommonAPI.getSceneType(scenedata.type);
 					
 					currentDialogue.addDialogueScene(sceneid, refsceneid, itemname, sceneeffect, 
@@ -367,8 +369,8 @@ public class RefDataController : MonoBehaviour {
 					string afterdialogueid = qdata.dialogueAfterSetID;
 					string rewarditemrefid = qdata.rewardItemRefID;
 					string waveBonusId = qdata.waveBonusID;
-					float hpmultiplier = float.Parse(qdata.hpMultiplier);
-					float percent = float.Parse(qdata.percent);
+					float hpmultiplier = float.Parse(qdata.hpMultiplier, CultureInfo.InvariantCulture);
+					float percent = float.Parse(qdata.percent, CultureInfo.InvariantCulture);
 					int qty = int.Parse(qdata.qty);
 					int rewardqty = int.Parse(qdata.rewardQty);
 					int totalduration = int.Parse(qdata.duration);
@@ -410,7 +412,7 @@ public class RefDataController : MonoBehaviour {
 						{
 							string waveareaid = wdata.areaRefID;
 							string creaturerefid = wdata.creatureRefID;
-							float spawninterval = float.Parse(wdata.spawnInterval);
+							float spawninterval = float.Parse(wdata.spawnInterval, CultureInfo.InvariantCulture);
 							int spawncount = int.Parse(wdata.spawnCount);
 							int wavedelay = int.Parse(wdata.waveDelay);
 							int waveset = int.Parse(wdata.waveSet);
@@ -425,13 +427,13 @@ public class RefDataController : MonoBehaviour {
 						{
 							string bWaveBonusID = btem.waveBonusRefID;
 							int baseHP = int.Parse(btem.baseHP);
-							float powerHP = float.Parse(btem.powerHP);
-							float multi1HP = float.Parse(btem.multiplier1HP);
-							float multi2HP = float.Parse(btem.multiplier2HP);
+							float powerHP = float.Parse(btem.powerHP, CultureInfo.InvariantCulture);
+							float multi1HP = float.Parse(btem.multiplier1HP, CultureInfo.InvariantCulture);
+							float multi2HP = float.Parse(btem.multiplier2HP, CultureInfo.InvariantCulture);
 							int baseZel = int.Parse(btem.baseZel);
-							float powerZel = float.Parse(btem.powerZel);
-							float multi1Zel = float.Parse(btem.multiplier1Zel);
-							float multi2Zel = float.Parse(btem.multiplier2Zel);
+							float powerZel = float.Parse(btem.powerZel, CultureInfo.InvariantCulture);
+							float multi1Zel = float.Parse(btem.multiplier1Zel, CultureInfo.InvariantCulture);
+							float multi2Zel = float.Parse(btem.multiplier2Zel, CultureInfo.InvariantCulture);
 							int mysteryBoxCount = int.Parse(btem.mysteryBoxCount);
 							int mysteryBoxFreq = int.Parse(btem.mysteryBoxFreq);
 							
@@ -477,7 +479,7 @@ public class RefDataController : MonoBehaviour {
 			int zeldropmax = int.Parse(data.zelDropMax);
 			int creaturehp = int.Parse(data.creatureHP);
 			string animimage = data.animImage;
-			float animscale = float.Parse(data.animScale);
+			float animscale = float.Parse(data.animScale, CultureInfo.InvariantCulture);
 			int animheight = int.Parse(data.animHeight);
 			int bossskillinterval = int.Parse(data.bossSkillInterval);
 			string bossskillweights = data.bossSkillWeights;
@@ -560,7 +562,7 @@ public class RefDataController : MonoBehaviour {
 			string powerupimage = data.powerUpImage;
 			int powerupcost = int.Parse(data.powerUpCost);
 			int powerupcooldown = int.Parse(data.powerUpCooldown);
-			float powerupeffect = float.Parse(data.powerUpEffect);
+			float powerupeffect = float.Parse(data.powerUpEffect, CultureInfo.InvariantCulture);
 			CostType powercosttype = CommonAPI.getCostType(data.currency);
 			PowerUpType powerType = CommonAPI.getPowerUpType(data.powerUpType);
 			
@@ -637,19 +639,19 @@ public class RefDataController : MonoBehaviour {
 			string spiritimage = data.spiritImage;
 			string sound = data.spiritSound;
 			int maxlevel = int.Parse(data.spiritMaxLevel);
-			float baseskilldamage = float.Parse(data.baseSkillDamage);
-			float growthskilldamage = float.Parse(data.growthSkillDamage);
-			float baseskillpercentage = float.Parse(data.baseSkillPercentage);
-			float growthskillpercentage = float.Parse(data.growthSkillPercentage);
-			float effectduration = float.Parse(data.effectDuration);
-			float growthskilleffectduration = float.Parse(data.growthSkillEffectDuration);
+			float baseskilldamage = float.Parse(data.baseSkillDamage, CultureInfo.InvariantCulture);
+			float growthskilldamage = float.Parse(data.growthSkillDamage, CultureInfo.InvariantCulture);
+			float baseskillpercentage = float.Parse(data.baseSkillPercentage, CultureInfo.InvariantCulture);
+			float growthskillpercentage = float.Parse(data.growthSkillPercentage, CultureInfo.InvariantCulture);
+			float effectduration = float.Parse(data.effectDuration, CultureInfo.InvariantCulture);
+			float growthskilleffectduration = float.Parse(data.growthSkillEffectDuration, CultureInfo.InvariantCulture);
 			int radius = int.Parse(data.radius); 
 			int growthskillradius = int.Parse(data.growthSkillRadius); 
-			float enemieshit = float.Parse(data.enemiesHit);
-			float growthskillenemieshit = float.Parse(data.growthSkillEnemiesHit);
+			float enemieshit = float.Parse(data.enemiesHit, CultureInfo.InvariantCulture);
+			float growthskillenemieshit = float.Parse(data.growthSkillEnemiesHit, CultureInfo.InvariantCulture);
 			int targetlocation = int.Parse(data.targetLocation);
-			float chargemax = float.Parse(data.chargeMax);
-			float chargegrowth = float.Parse(data.chargeGrowth);
+			float chargemax = float.Parse(data.chargeMax, CultureInfo.InvariantCulture);
+			float chargegrowth = float.Parse(data.chargeGrowth, CultureInfo.InvariantCulture);
 			int orderref = int.Parse(data.orderRef);
 			
 			SpiritProjectileType projectiletype = CommonAPI.getSpiritProjectileType(data.projectileType);
@@ -679,7 +681,7 @@ public class RefDataController : MonoBehaviour {
 			int maxlevel = int.Parse(data.maxLevel);
 			int baseupgrade = int.Parse(data.baseUpgrade);
 			int increment = int.Parse(data.increment);
-			float power = float.Parse(data.power);
+			float power = float.Parse(data.power, CultureInfo.InvariantCulture);
 			int avatarsuitcost = int.Parse(data.avatarSuitCost);
 			int avatarsuitorder = int.Parse(data.avatarSuitOrder);
 			Boolean purchasable = false;
@@ -705,7 +707,7 @@ public class RefDataController : MonoBehaviour {
 						string suitskillname = tdata.suitSkillName;
 						int suitskillbaseupgrade = int.Parse(tdata.baseUpgrade);
 						int suitskillincrement = int.Parse(tdata.increment);
-						float suitskillpower = float.Parse(tdata.power);
+						float suitskillpower = float.Parse(tdata.power, CultureInfo.InvariantCulture);
 						SuitSkillType suitskilltype = CommonAPI.getSuitSkillType(tdata.element);
 						SuitSkillEffectType suitskilleffect = CommonAPI.getSuitSkillEffectType(tdata.type);
 						
@@ -729,7 +731,7 @@ public class RefDataController : MonoBehaviour {
 						string suitskillname = tdata.suitSkillName;
 						int suitskillbaseupgrade = int.Parse(tdata.baseUpgrade);
 						int suitskillincrement = int.Parse(tdata.increment);
-						float suitskillpower = float.Parse(tdata.power);
+						float suitskillpower = float.Parse(tdata.power, CultureInfo.InvariantCulture);
 						SuitSkillType suitskilltype = CommonAPI.getSuitSkillType(tdata.element);
 						SuitSkillEffectType suitskilleffect = CommonAPI.getSuitSkillEffectType(tdata.type);
 						
@@ -781,7 +783,7 @@ public class RefDataController : MonoBehaviour {
 			string petskillname = data.petSkillName;
 			string petanimation = data.petAnimation;
 			int petskilllevel = int.Parse(data.petSkillLevel);
-			float petskillmultiplier = float.Parse(data.petSkillMultiplier);
+			float petskillmultiplier = float.Parse(data.petSkillMultiplier, CultureInfo.InvariantCulture);
 			int boostqty = int.Parse(data.boostQty);
 			int gemcount = int.Parse(data.gemCount);
 			int petcost = int.Parse(data.petCost);

@@ -162,7 +162,8 @@ public class RequestManaPopupController : MonoBehaviour {
 		var searchToken = '&';
 		string userId;
 			var friendListed = new List<string>();
-		while (url.Contains("&"))
+		url += searchToken;
+		while (url.Contains("="))
 		{
 			userId = url.Substring(url.IndexOf('=') + 1, url.IndexOf('&') - url.IndexOf('=') - 1);
 			friendListed.Add(userId);
