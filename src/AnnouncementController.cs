@@ -64,6 +64,10 @@ public class AnnouncementController : MonoBehaviour
                     webviewOpenURLButton.SetActive(false);
                 }
             }
+            else
+            {
+                webviewOpenURLButton.SetActive(false);
+            }
             StartCoroutine(loadImage());
 
         }

@@ -63,7 +63,7 @@ public class Area {
 	}
 	
 	public AreaQuest getQuest(int aIndex) {
-		if(aIndex < this.questArray.Count) {
+		if(aIndex >= 0 && aIndex < this.questArray.Count) {
 			return this.questArray[aIndex];
 		}
 		return new AreaQuest("", "", "", "", "", "", "", "", "", "", "", "", "", 0.0f, 0, 0.0f, 0, 0, 0, UnlockSpiritType.kUnlockSpiritTypeBlank, RewardType.kRewardTypeBlank, QuestCategoryType.kQuestCategoryTypeBlank, QuestType.kQuestTypeBlank);

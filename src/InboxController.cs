@@ -423,7 +423,7 @@ public class InboxController : MonoBehaviour
 					showHelpInbox();
 					
 					successMsg = game.getGameData().getTextByRefId("inboxSuccessMsg02").Replace("[type]",game.getGameData().getTextByRefId(jsonInbox.ToString("type")));
-					viewController.showGeneralPopup(GeneralPopupType.GeneralPopupTypeGeneral, successMsg.Replace("[qty]",jsonValue.ToString("qty")), null, 0);
+					viewController.showGeneralPopup(GeneralPopupType.GeneralPopupTypeGeneral, successMsg.Replace("[qty]",jsonInbox.ToString("qty")), null, 0);
 				}
 				break;
 			case "SYSTEM": 

@@ -84,7 +84,7 @@ public class ManaRegenAndBackController : MonoBehaviour {
 		}
 		
 		if(game.getPlayer().getMana() < MAX_ENERGY_REGEN) {
-			TimeSpan diff = (DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))) - DateTime.Parse(game.getPlayer().getLastManaUpdateTime());
+			TimeSpan diff = serverTime - DateTime.Parse(game.getPlayer().getLastManaUpdateTime());
 			
 			awayDurationRemainder = (int)diff.TotalSeconds % manaRegenInterval;
 			timeRemaining = manaRegenInterval - awayDurationRemainder;

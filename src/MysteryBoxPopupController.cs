@@ -152,7 +152,7 @@ public class MysteryBoxPopupController : MonoBehaviour
 				GameObject.Find("Game").GetComponent<Game>().getPlayer().setShard(Convert.ToInt32(playerDataJSON.ToString("shard")));
 			}
 			
-			GameObject.Find("Game").GetComponent<Game>().getGameData().getMaterialByRefId(rewardDataJSON.ToString("refID")).setQuantity(Convert.ToInt32(updateContent.ToString("quantity")));
+			GameObject.Find("Game").GetComponent<Game>().getPlayer().getMysteryBoxByType(CommonAPI.getBoxType(updateContent.ToString("boxType"))).setQuantity(Convert.ToInt32(updateContent.ToString("quantity")));
 			
 			if (valueJSON.fields.ContainsKey("MysteryBox")) 
 			{
@@ -367,6 +367,7 @@ public class MysteryBoxPopupController : MonoBehaviour
 		JSON playerDataJSON = new JSON();
 		
 		rewardDataJSON = rewardDataList[currentRewardIndex]; // Get {Reward}
+		itemStar.SetActive(false);
 		
 		updateContent = rewardDataJSON.ToJSON("update").ToJSON(rewardDataJSON.ToString("updateType"));
 		

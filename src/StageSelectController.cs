@@ -423,6 +423,9 @@ public class StageSelectController : MonoBehaviour {
 				break;
 			}
 		}
+		if(!initialBreak){
+			firstAvailableQuestAreaIndex = -1;
+		}
 		
 		//changed region index to zero
 		if(isRegionChanged || firstAvailableQuestAreaIndex == -1){

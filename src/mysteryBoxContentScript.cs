@@ -125,9 +125,14 @@ public class mysteryBoxContentScript : MonoBehaviour {
 		if(mysteryBoxRef.getQuantity() < 1){
 			mysteryBoxBuyButton.SetActive(true);
 			mysteryBoxOpenButton.SetActive(false);
+			mysteryBoxContentQty.SetActive(false);
 		} else {
 			mysteryBoxBuyButton.SetActive(false);
 			mysteryBoxOpenButton.SetActive(true);
+			mysteryBoxContentQty.SetActive(true);
+			mysteryBoxContentQty.GetComponentInChildren<UILabel>().text = mysteryBoxRef.getQuantity().ToString();
 		}
+		mysteryBoxOpenMultipleButton.SetActive(mysteryBoxRef.getQuantity() > 1);
+		mysteryBoxContentOpenMultiple.GetComponent<UILabel>().text = GameObject.Find("Game").GetComponent<Game>().getGameData().getTextByRefId("inGameText130")+" "+Mathf.Min(mysteryBoxRef.getQuantity(), openLimit);
 	}
 }
