@@ -32,8 +32,7 @@ public class BattleBGController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float dTime =0.0f;
-        dTime = Time.deltaTime;
+        float dTime = Time.deltaTime;
         if (moveBG)
         {
             moveBGQueue(dTime, backQueue, backSpeed, Constants.BACK_INT, Constants.BACK_W);

@@ -260,24 +260,21 @@ public partial class BattleController : MonoBehaviour
 		player.setSelectedAreaIndex(998);
 		player.setSelectedQuestIndex(0);
 		player.clearSpirit();
-		Spirit spiritByRefId = gameData.getSpiritByRefId("1001");
-		spiritByRefId.setLevel(10);
-		player.equipSpirit(spiritByRefId, spiritByRefId.getGemType());
-		Spirit spiritByRefId2 = gameData.getSpiritByRefId("2001");
-		spiritByRefId2.setLevel(10);
-		player.equipSpirit(spiritByRefId2, spiritByRefId2.getGemType());
-		Spirit spiritByRefId3 = gameData.getSpiritByRefId("3001");
-		spiritByRefId3.setLevel(10);
-		player.equipSpirit(spiritByRefId3, spiritByRefId3.getGemType());
-		Spirit spiritByRefId4 = gameData.getSpiritByRefId("4001");
-		spiritByRefId4.setLevel(10);
-		player.equipSpirit(spiritByRefId4, spiritByRefId4.getGemType());
-		Pet petByRefId = gameData.getPetByRefId("6001");
-		player.addPetByObject(petByRefId);
-		Mount mountByRefId = gameData.getMountByRefId("1001");
-		player.addMountByObject(mountByRefId);
-		Suit suitByRefId = gameData.getSuitByRefId("50010");
-		player.addSuitByObject(suitByRefId);
+		Spirit fireSpirit = gameData.getSpiritByRefId("1001");
+		fireSpirit.setLevel(10);
+		player.equipSpirit(fireSpirit, fireSpirit.getGemType());
+		Spirit earthSpirit = gameData.getSpiritByRefId("2001");
+		earthSpirit.setLevel(10);
+		player.equipSpirit(earthSpirit, earthSpirit.getGemType());
+		Spirit waterSpirit = gameData.getSpiritByRefId("3001");
+		waterSpirit.setLevel(10);
+		player.equipSpirit(waterSpirit, waterSpirit.getGemType());
+		Spirit windSpirit = gameData.getSpiritByRefId("4001");
+		windSpirit.setLevel(10);
+		player.equipSpirit(windSpirit, windSpirit.getGemType());
+		player.addPetByObject(gameData.getPetByRefId("6001"));
+		player.addMountByObject(gameData.getMountByRefId("1001"));
+		player.addSuitByObject(gameData.getSuitByRefId("50010"));
 	}
 
 	public void startPuzzlePhase()
@@ -294,8 +291,8 @@ public partial class BattleController : MonoBehaviour
 		}
 		if (player.getTutorialProgressStatus() == TutorialProgressStatus.kTutorialProgressStatusStartDuringBattleFirstTap)
 		{
-			ViewController component = GameObject.Find("ViewController").GetComponent<ViewController>();
-			component.startBubbleTutorial(TutorialProgressStatus.kTutorialProgressStatusStartDuringBattleFirstTap);
+			ViewController viewController = GameObject.Find("ViewController").GetComponent<ViewController>();
+			viewController.startBubbleTutorial(TutorialProgressStatus.kTutorialProgressStatusStartDuringBattleFirstTap);
 		}
 		if (!this.isBattleTutorial)
 		{
@@ -324,10 +321,10 @@ public partial class BattleController : MonoBehaviour
 
 	public void doPuzzlePhaseTimer( float dTime )
 	{
-		int num = Mathf.FloorToInt(this.puzzlePhaseTimer);
+		int lastSecond = Mathf.FloorToInt(this.puzzlePhaseTimer);
 		this.puzzlePhaseTimer += dTime;
-		int num2 = Mathf.FloorToInt(this.puzzlePhaseTimer);
-		float num3 = this.baseTime - this.puzzlePhaseTimer;
+		int currentSecond = Mathf.FloorToInt(this.puzzlePhaseTimer);
+		float timeLeft = this.baseTime - this.puzzlePhaseTimer;
 		if (this.timerLabel == null)
 		{
 			this.timerLabel = GameObject.Find("puzzleTimer_label").GetComponent<UILabel>();
@@ -338,18 +335,16 @@ public partial class BattleController : MonoBehaviour
 		}
 		if (!this.isBattleTutorial)
 		{
-			this.timerLabel.text = CommonAPI.formatTimeString(num3, true) + "s LEFT";
-			this.gemGridTimer.value = num3 / this.baseTime;
-			if (num3 < 6f && num2 > num)
+			this.timerLabel.text = CommonAPI.formatTimeString(timeLeft, true) + "s LEFT";
+			this.gemGridTimer.value = timeLeft / this.baseTime;
+			if (timeLeft < 6f && currentSecond > lastSecond)
 			{
-				this.audioController.playTimerSound(Mathf.FloorToInt(num3) + 1);
+				this.audioController.playTimerSound(Mathf.FloorToInt(timeLeft) + 1);
 			}
 			if (this.puzzlePhaseTimer > this.baseTime)
 			{
-				TweenColor component = this.timerLabel.GetComponent<TweenColor>();
-				component.enabled = false;
-				TweenScale component2 = this.timerLabel.GetComponent<TweenScale>();
-				component2.enabled = false;
+				this.timerLabel.GetComponent<TweenColor>().enabled = false;
+				this.timerLabel.GetComponent<TweenScale>().enabled = false;
 				this.timerLabel.alpha = 0f;
 				this.endPuzzlePhase();
 			}
@@ -429,8 +424,8 @@ public partial class BattleController : MonoBehaviour
         CommonAPI.debug("currentAreaQuest " + currentAreaQuest.getAreaQuestRefId());
 
 		List<Wave> waveList = this.currentAreaQuest.getWaveArray();
-		List<Creature> list = this.makeCreatureList(waveList);
-		this.currentAreaQuest.setCreatureList(list);
+		List<Creature> creatureList = this.makeCreatureList(waveList);
+		this.currentAreaQuest.setCreatureList(creatureList);
 		Creature waveBoss = this.currentAreaQuest.getWaveBoss();
 		if (waveBoss != null)
 		{
@@ -440,103 +435,103 @@ public partial class BattleController : MonoBehaviour
         CommonAPI.debug(waveList.Count + " getTotalCreatureHP " + currentAreaQuest.getTotalCreatureHP());
         
 		this.spawnedQueue = new List<Creature>();
-		return list;
+		return creatureList;
 	}
 
 	public List<Creature> makeCreatureList( List<Wave> waveList )
 	{
-		List<Creature> list = new List<Creature>();
+		List<Creature> creatureList = new List<Creature>();
 		foreach (Wave wave in waveList)
 		{
-			int num = 0;
-			while (num < wave.getSpawnCount())
+			int i = 0;
+			while (i < wave.getSpawnCount())
 			{
 				Creature creature = new Creature(string.Empty, string.Empty, string.Empty, 0, 0, 0, string.Empty, 0f, 0, 0, string.Empty, GemType.kGemTypeBlank, CreatureType.kCreatureTypeBlank);
 				creature.duplicateCreature(this.game.getGameData().getCreatureByRefId(wave.getCreatureRefId()));
 				creature.setAttackDelay(wave.getSpawnDelay());
 				creature.setSpawnInterval(wave.getSpawnInterval());
 				creature.setCreatureHPMultiplier(this.currentAreaQuest.getHpMultiplier());
-				list.Add(creature);
-				num++;
+				creatureList.Add(creature);
+				i++;
 			}
 		}
-		return list;
+		return creatureList;
 	}
 
 	private void shakeScreenStage( bool isLoop)
 	{
-		GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
-		TweenPosition component = gameObject.GetComponent<TweenPosition>();
+		GameObject panelBattleBG = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
+		TweenPosition bgTween = panelBattleBG.GetComponent<TweenPosition>();
 		if (!this.origBGPosSet)
 		{
-			this.origBGPos = gameObject.transform.localPosition;
+			this.origBGPos = panelBattleBG.transform.localPosition;
 			this.origBGPosSet = true;
 		}
-		if (!component.enabled) {
+		if (!bgTween.enabled) {
 			if (isLoop)
 			{
-				component.style = TweenPosition.Style.PingPong;
+				bgTween.style = TweenPosition.Style.PingPong;
 			}
 			else
 			{
-				component.style = TweenPosition.Style.Once;
+				bgTween.style = TweenPosition.Style.Once;
 			}
 			Vector3 to = this.origBGPos;
 			to.x += 20f;
-			this.commonScreenObject.tweenPosition(component, this.origBGPos, to, 0.05f, null, string.Empty);
+			this.commonScreenObject.tweenPosition(bgTween, this.origBGPos, to, 0.05f, null, string.Empty);
 		}
 	}
 
 	private void endShakeLoop()
 	{
-		GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
-		TweenPosition component = gameObject.GetComponent<TweenPosition>();
-		if (component.enabled)
+		GameObject panelBattleBG = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
+		TweenPosition bgTween = panelBattleBG.GetComponent<TweenPosition>();
+		if (bgTween.enabled)
 		{
-			component.enabled = false;
-			gameObject.transform.localPosition = this.origBGPos;
+			bgTween.enabled = false;
+			panelBattleBG.transform.localPosition = this.origBGPos;
 		}
 	}
 
 	private void createScreenStageBg(string aAtlas)
 	{
-		GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
-		gameObject.GetComponent<BattleBGController>().setBGImages(aAtlas);
+		GameObject panelBattleBG = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
+		panelBattleBG.GetComponent<BattleBGController>().setBGImages(aAtlas);
 	}
 
 	private void moveBgTowardPlayer()
 	{
-		GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
-		gameObject.GetComponent<BattleBGController>().startBG(1000f);
+		GameObject panelBattleBG = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
+		panelBattleBG.GetComponent<BattleBGController>().startBG(1000f);
     }
 
 	private void stopScreenBg()
 	{
-		GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
-		gameObject.GetComponent<BattleBGController>().stopBG();
+		GameObject panelBattleBG = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleBG", "Prefab/Battle/Panel_BattleBG", new Vector3(0f, 0f, 100f), Vector3.one);
+		panelBattleBG.GetComponent<BattleBGController>().stopBG();
 	}
 
 	private void randomStageScreenComponent(GameObject aObj)
 	{
-		Transform[] componentsInChildren = aObj.GetComponentsInChildren<Transform>();
-		foreach (Transform transform in componentsInChildren)
+		Transform[] childTransforms = aObj.GetComponentsInChildren<Transform>();
+		foreach (Transform child in childTransforms)
 		{
-			GameObject gameObject = transform.gameObject;
-			switch (gameObject.name)
+			GameObject childObject = child.gameObject;
+			switch (childObject.name)
 			{
 			case "avatarStageMidBg1":
 			case "avatarStageMidBg2":
 			{
-				int num = Screen.width / 10 * CommonAPI.getRandomInt(10) - Screen.width / 2;
-				gameObject.transform.localPosition = new Vector3((float)num, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
+				int bgX = Screen.width / 10 * CommonAPI.getRandomInt(10) - Screen.width / 2;
+				childObject.transform.localPosition = new Vector3(bgX, childObject.transform.localPosition.y, childObject.transform.localPosition.z);
 				break;
 			}
 			case "avatarStageMidFg1":
 			case "avatarStageMidFg2":
 			case "avatarStageMidFg3":
 			{
-				int num2 = Screen.width / 20 * CommonAPI.getRandomInt(20) - Screen.width / 2;
-				gameObject.transform.localPosition = new Vector3((float)num2, gameObject.transform.localPosition.y, gameObject.transform.localPosition.z);
+				int fgX = Screen.width / 20 * CommonAPI.getRandomInt(20) - Screen.width / 2;
+				childObject.transform.localPosition = new Vector3(fgX, childObject.transform.localPosition.y, childObject.transform.localPosition.z);
 				break;
 			}
 			default:
@@ -550,18 +545,18 @@ public partial class BattleController : MonoBehaviour
 		CommonAPI.debug( "showStageBossWithPuzzle " + skillInterval );
 		if (this.stageBoss != null)
 		{
-			GameObject gameObject = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleStage", "Prefab/Battle/Panel_BattleStage", new Vector3(0f, 165f, 0f), Vector3.one);
+			GameObject panelBattleStage = this.commonScreenObject.createPrefab(GameObject.Find("Anchor_back"), "Panel_BattleStage", "Prefab/Battle/Panel_BattleStage", new Vector3(0f, 165f, 0f), Vector3.one);
 			int animHeight = this.stageBoss.getAnimHeight();
 			string animName = this.stageBoss.getAnimName();
-			GameObject gameObject2 = this.commonScreenObject.createPrefab(gameObject, "StageBoss", "Animation/Mist Creatures/Stage_enemySmoothmoves_generic", new Vector3(700f, (float)animHeight, 0f), this.stageBoss.getAnimScaleVec());
-			GameObject gameObject3 = this.commonScreenObject.createPrefab(gameObject2, "Enemy" + this.enemyCount + "Anim", "Animation/Mist Creatures/" + animName + "/" + animName + "_anim", Vector3.zero, Vector3.one );
-			gameObject3.GetComponent<BoneAnimation>().Play("move");
-			GameObject gameObject4 = this.commonScreenObject.createPrefab(gameObject2, "StageBossGrin", "Animation/Mist Creatures/Stage_stageBossGrin", new Vector3(-160f, 120f, 0f), Vector3.one);
-			TweenPosition component = gameObject2.GetComponent<TweenPosition>();
-			this.commonScreenObject.tweenPosition(component, new Vector3(700f, (float)animHeight, 0f), new Vector3(400f, (float)animHeight, 0f), 0.5f, null, string.Empty);
+			GameObject stageBossObj = this.commonScreenObject.createPrefab(panelBattleStage, "StageBoss", "Animation/Mist Creatures/Stage_enemySmoothmoves_generic", new Vector3(700f, animHeight, 0f), this.stageBoss.getAnimScaleVec());
+			GameObject bossAnimObj = this.commonScreenObject.createPrefab(stageBossObj, "Enemy" + this.enemyCount + "Anim", "Animation/Mist Creatures/" + animName + "/" + animName + "_anim", Vector3.zero, Vector3.one );
+			bossAnimObj.GetComponent<BoneAnimation>().Play("move");
+			GameObject bossGrinObj = this.commonScreenObject.createPrefab(stageBossObj, "StageBossGrin", "Animation/Mist Creatures/Stage_stageBossGrin", new Vector3(-160f, 120f, 0f), Vector3.one);
+			TweenPosition bossTween = stageBossObj.GetComponent<TweenPosition>();
+			this.commonScreenObject.tweenPosition(bossTween, new Vector3(700f, animHeight, 0f), new Vector3(400f, animHeight, 0f), 0.5f, null, string.Empty);
 		}
-		float num = Mathf.Min( skillInterval / 2f, 3f );
-		StartCoroutine( this.dismissStageBoss( num ) );
+		float dismissTime = Mathf.Min( skillInterval / 2f, 3f );
+		StartCoroutine( this.dismissStageBoss( dismissTime ) );
 	}
 
 	private IEnumerator dismissStageBoss(float dismissTime)
@@ -593,33 +588,33 @@ public partial class BattleController : MonoBehaviour
 
 	private void destroyStageBoss()
 	{
-		GameObject gameObject = GameObject.Find("dismissStageBoss");
-		if (gameObject != null)
+		GameObject stageBossObj = GameObject.Find("dismissStageBoss");
+		if (stageBossObj != null)
 		{
-			this.commonScreenObject.destroyPrefabImmediate(gameObject);
+			this.commonScreenObject.destroyPrefabImmediate(stageBossObj);
 		}
 	}
 
 	private void flySpecialHitEnemy(int hitIndex, Creature hitCreature )
 	{
-		GameObject gameObject = this.enemyObjectArray[hitIndex];
-		if (gameObject.name != "Enemy" + hitCreature.getBattleIndex())
+		GameObject hitObj = this.enemyObjectArray[hitIndex];
+		if (hitObj.name != "Enemy" + hitCreature.getBattleIndex())
 		{
-			gameObject = GameObject.Find("Enemy" + hitCreature.getBattleIndex());
+			hitObj = GameObject.Find("Enemy" + hitCreature.getBattleIndex());
 		}
 		if (hitCreature.getCreatureHp() <= 0)
 		{
-			this.removeEnemy(gameObject, hitIndex);
+			this.removeEnemy(hitObj, hitIndex);
 			if (hitIndex < this.pushEnemyCount)
 			{
 				this.pushEnemyTimerList.RemoveAt(hitIndex);
 				this.pushEnemyCount--;
 			}
-			this.defeatEnemy(gameObject, hitCreature);
+			this.defeatEnemy(hitObj, hitCreature);
 		}
 		else
 		{
-			StartCoroutine(this.showEnemyDamageAnim(gameObject));
+			StartCoroutine(this.showEnemyDamageAnim(hitObj));
 		}
 	}
 

@@ -208,12 +208,12 @@ public class DialogueController : MonoBehaviour
 				}
 			}
 
-			textboxOff = -((float)screenH/3)*2 - 50f;
-			textboxOn = -((float)screenH/3);
+			textboxOff = -(screenH/3)*2 - 50f;
+			textboxOn = -(screenH/3);
 			textboxBG.GetComponent<UISprite>().width = (int)screenW;
-			textboxBG.GetComponent<UISprite>().height = (int)((float)screenH/3);
-			texHeight = textboxOn - ((float)screenH/3)/2;
-			textboxBG.transform.parent.GetComponent<BoxCollider>().size = new Vector3(screenW, (float)screenH/3, 1);
+			textboxBG.GetComponent<UISprite>().height = (int)(screenH/3);
+			texHeight = textboxOn - (screenH/3)/2;
+			textboxBG.transform.parent.GetComponent<BoxCollider>().size = new Vector3(screenW, screenH/3, 1);
 			textboxBG.alpha = 1f;
 
 			textboxTween = textboxBG.transform.parent.transform.parent.GetComponent<TweenPosition>();
@@ -645,11 +645,7 @@ public class DialogueController : MonoBehaviour
 
 	private Texture getImage (string imageName) 
 	{
-		Texture texture = null;
-		
-		texture = commonScreenObject.loadTexture ("Texture/Characters/" + imageName);
-		
-		return texture;		
+		return commonScreenObject.loadTexture ("Texture/Characters/" + imageName);
 	}
 	
 	//======================================================================

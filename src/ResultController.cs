@@ -550,8 +550,8 @@ public class ResultController : MonoBehaviour
 		foreach (string boxType in player.getBattleMysteryBoxType()) {	
 			GameObject resultBoxItem = this.commonScreenObject.createPrefab(resultBoxGrid, "ResultMysteryBoxItem" + counter, "Prefab/Result/ResultMysteryBoxItem", Vector3.zero, Vector3.one);
 			
-			UISprite resultBoxItemVisitorAlt  = resultBoxItem.GetComponent<UISprite>();
-			resultBoxItemVisitorAlt.spriteName = CommonAPI.getAtlasMysteryBox(boxType);
+			UISprite resultBoxItemUISprite  = resultBoxItem.GetComponent<UISprite>();
+			resultBoxItemUISprite.spriteName = CommonAPI.getAtlasMysteryBox(boxType);
 			
 			counter++;
 		}

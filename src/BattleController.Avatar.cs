@@ -650,10 +650,10 @@ public partial class BattleController : MonoBehaviour
 			}
 
 			int newFloor = Mathf.FloorToInt(displayDamage);
-			if((newFloor <= 5) &&
+			if((newFloor <= Constants.DMG_BAR_MULT_CAP) &&
 			   (newFloor > oldFloor))
 			{
-				float scoreMult = 1f + (float)(newFloor)*0.2f;
+				float scoreMult = 1f + newFloor*Constants.DMG_BAR_GROWTH;
 				
 				GameObject scoreMultObject = GameObject.Find("damage_scoreMult");
 				if(scoreMultObject != null)

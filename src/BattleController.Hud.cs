@@ -389,14 +389,14 @@ public partial class BattleController : MonoBehaviour
 	public void updateScreenGemPosition()
 	{
 		int step = 80;
-		int rowsCleared = 0;
+		int gemIndex = 0;
 		int x = 0;
 		int y = 0;
 		
 		foreach (GameObject gemObject in gemObjectArray)
 		{
 
-		if (rowsCleared % 10 == 0)
+		if (gemIndex % Constants.PUZZLE_COLUMN == 0)
 			{
 				x = 0; 
 				y += step;
@@ -407,7 +407,7 @@ public partial class BattleController : MonoBehaviour
 			}
 			
 			gemObject.transform.localPosition = new Vector3(x, y, 0);	
-			rowsCleared++;
+			gemIndex++;
 		}
 	}
 	
@@ -726,9 +726,9 @@ public partial class BattleController : MonoBehaviour
 	            aSpirit.increaseCharge(maxCharge);
 	            updateSpiritCharge(aSpirit);
 
-				int chargeDelta = aSpirit.getCurrentCharge();
+				int newCharge = aSpirit.getCurrentCharge();
 				// Check for new level
-				if ((currentCharge / maxCharge) < (chargeDelta / maxCharge))
+				if ((currentCharge / maxCharge) < (newCharge / maxCharge))
 				{
 				}
 			}
@@ -745,10 +745,10 @@ public partial class BattleController : MonoBehaviour
 	            aSpirit.increaseCharge(aGemDestroyed);
 	            updateSpiritCharge(aSpirit);
 				
-				int chargeDelta = aSpirit.getCurrentCharge();
+				int newCharge = aSpirit.getCurrentCharge();
 				int maxCharge = aSpirit.getMaxChargeByLevel(aSpirit.getLevel());
 				// Check for new level
-				if ((currentCharge / maxCharge) < (chargeDelta / maxCharge))
+				if ((currentCharge / maxCharge) < (newCharge / maxCharge))
 				{
 				}
 			}

@@ -396,9 +396,8 @@ public partial class BattleController : MonoBehaviour {
 	private int[] calculateBurnt(int affectedNum) {
 		List<int> burntIndexArray = new List<int>();
 		burntIndexArray.Add(-1);
-		int num = affectedNum;
 		int tries = 50;
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < affectedNum; i++) {
 			int random = CommonAPI.getRandomInt(tries);
 			if (burntIndexArray.Contains(random) && affectedNum < tries) {
 				i--;
@@ -411,28 +410,26 @@ public partial class BattleController : MonoBehaviour {
 	
 	
 	private int[] calculateFrozen(int affectedNum) {
-		List<int> burntIndexArray = new List<int>();
-		burntIndexArray.Add(-1);
-		int num = affectedNum;
+		List<int> frozenIndexArray = new List<int>();
+		frozenIndexArray.Add(-1);
 		int tries = 50;
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < affectedNum; i++) {
 			int random = CommonAPI.getRandomInt(tries);
-			if (burntIndexArray.Contains(random) && affectedNum < tries) {
+			if (frozenIndexArray.Contains(random) && affectedNum < tries) {
 				i--;
 			} else {
-				burntIndexArray.Add(random);
+				frozenIndexArray.Add(random);
 			}
 		}
-		return burntIndexArray.ToArray();
+		return frozenIndexArray.ToArray();
 	}
 	
 	
 	private int[] calculateDisable(int affectedNum) {
 		List<int> disableArray = new List<int>();
 		disableArray.Add(-1);
-		int num = affectedNum;
 		int tries = 50;
-		for (int i = 0; i < num; i++) {
+		for (int i = 0; i < affectedNum; i++) {
 			int random = CommonAPI.getRandomInt(tries);
 			if (disableArray.Contains(random) && affectedNum < tries) {
 				i--;
@@ -444,13 +441,13 @@ public partial class BattleController : MonoBehaviour {
 	}
 	
 	private int[] calculateBlind() {
-		List<int> disableArray = new List<int>();
-		disableArray.Add(-1);
+		List<int> blindArray = new List<int>();
+		blindArray.Add(-1);
 		int tries = 50;
 		for (int i = 0; i < tries; i++) {
-			disableArray.Add(i);
+			blindArray.Add(i);
 		}
-		return disableArray.ToArray();
+		return blindArray.ToArray();
 	}
 	
 	
@@ -501,10 +498,10 @@ public partial class BattleController : MonoBehaviour {
 		
 		GameObject.Find("TriggeredTutorialController").GetComponent<TriggeredTutorialController>().checkTutorial(TriggeredTutorialType.TutorialFrozen);
 		
-		int[] disableArray = new int[0];
 		int[] burntArray = new int[0];
 		int[] blindArray = new int[0];
-		updateGemStateFromOpponent(aIndexArray,disableArray,burntArray,blindArray, effectLength, effectClicks);
+		int[] disableArray = new int[0];
+		updateGemStateFromOpponent(aIndexArray,burntArray,blindArray,disableArray, effectLength, effectClicks);
 		Invoke("destroySnow",3);
 		
 	}
@@ -529,9 +526,9 @@ public partial class BattleController : MonoBehaviour {
 		GameObject.Find("TriggeredTutorialController").GetComponent<TriggeredTutorialController>().checkTutorial(TriggeredTutorialType.TutorialBurn);
 		
 		int[] frozenArray = new int[0];
-		int[] disableArray = new int[0];
 		int[] blindArray = new int[0];
-		updateGemStateFromOpponent(frozenArray,aIndexArray,disableArray,blindArray, effectLength,burnDmg);
+		int[] disableArray = new int[0];
+		updateGemStateFromOpponent(frozenArray,aIndexArray,blindArray,disableArray, effectLength,burnDmg);
 		Invoke("createFireBurnt",0.5f);
 		Invoke("destroyFire",1);
 		

@@ -14,11 +14,11 @@ public partial class BattleController : MonoBehaviour
     int hitDmg = 0;
     if(hitCreature.getCreatureType() == CreatureType.kCreatureTypeGuardian){    
       int healDmg = (int)(hitCreature.getCreatureMaxHp()/(hitCreature.getAttackDelay()+1));
-      hitDmg = (int)Mathf.Min(new int[2] { aPlayer.getPlayerDamage(), healDmg});
+      hitDmg = Mathf.Min(new int[2] { aPlayer.getPlayerDamage(), healDmg});
       affectPlayer = false;
     }
     else{
-        hitDmg = (int)Mathf.Min(new int[2] { aPlayer.getPlayerDamage(), hitCreature.getCreatureHp()});
+        hitDmg = Mathf.Min(new int[2] { aPlayer.getPlayerDamage(), hitCreature.getCreatureHp()});
         hitCreature.decreaseHp(hitDmg);
         updateCreatureHPBar(aObj, hitCreature, false);
     }
@@ -61,9 +61,8 @@ public partial class BattleController : MonoBehaviour
     
     result = (int)(result*percReduction);
     result -= flatReduction;
-    int cappedResult = Mathf.Max(result, 0);
     
-    return cappedResult;
+    return Mathf.Max(result, 0);
   }
   
   private void addScoreNormal(GameObject aObj, Creature hitCreature, int dmgDealt) {
@@ -437,7 +436,7 @@ public partial class BattleController : MonoBehaviour
       
       Player aPlayer = game.getPlayer();
       aPlayer.decreaseClickResetCountDown();      
-      if(battleState == BattleState.B_PUZZLE_PHASE && aPlayer.getClickResetCountDown() >= 3){
+      if(battleState == BattleState.B_PUZZLE_PHASE && aPlayer.getClickResetCountDown() >= Constants.CLICK_RESET_TIME){
         updateScreenCombo();      
       }      
       
@@ -607,7 +606,7 @@ public partial class BattleController : MonoBehaviour
   }
   
   public int calculateDamage(int gemDestroyed, int aCombo, GemType aType){
-    float total = gemDestroyed*5;
+    float total = gemDestroyed*Constants.GEM_BASE_DAMAGE;
     if(isBattleTutorial) total *= 10f;
     
     total += getAvatarBonusDamage(total, aType);
@@ -616,8 +615,7 @@ public partial class BattleController : MonoBehaviour
     
     total += getSuitBonusDamage(total, aType);
      
-    int damage = (int) total;
-    return damage;
+    return (int) total;
   }
 
   public float getSuitBonusDamage(float aDamage, GemType aType) {
