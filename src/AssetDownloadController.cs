@@ -86,9 +86,9 @@ public class AssetDownloadController : MonoBehaviour
 
     private void updateLogo()
     {
-        GameObject aGameObject = GameObject.Find("FenlarixLogo");
-        UITexture aUITexture = aGameObject.GetComponent<UITexture>();
-        aUITexture.mainTexture = (Texture2D)commonScreenObject.loadTexture("Texture/Atlas/UI/AssetDownload/" + CommonAPI.getTexturePrefix(Constants.LANGUAGE) + "_logo");
+        GameObject logoObject = GameObject.Find("FenlarixLogo");
+        UITexture logoTexture = logoObject.GetComponent<UITexture>();
+        logoTexture.mainTexture = (Texture2D)commonScreenObject.loadTexture("Texture/Atlas/UI/AssetDownload/" + CommonAPI.getTexturePrefix(Constants.LANGUAGE) + "_logo");
     }
 
     public void disableButton()

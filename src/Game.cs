@@ -129,9 +129,9 @@ public class Game : MonoBehaviour
 
     private void processRefData()
     {
-        JsonFileController aCon = GameObject.Find("JsonFileController").GetComponent<JsonFileController>();
+        JsonFileController jsonFileController = GameObject.Find("JsonFileController").GetComponent<JsonFileController>();
         
-        aCon.readContent("SHREFDATA.txt");
+        jsonFileController.readContent(Constants.PATH_REF_DATA);
     }
     
     public void clearRefData() {

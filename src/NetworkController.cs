@@ -22,8 +22,8 @@ public class NetworkController : MonoBehaviour {
 	}
 
 	private T getController<T>() where T : Component {
-		GameObject aObject = GameObject.Find(typeof(T).Name);
-		return aObject == null ? null : aObject.GetComponent<T>();
+		GameObject controllerObject = GameObject.Find(typeof(T).Name);
+		return controllerObject == null ? null : controllerObject.GetComponent<T>();
 	}
 
 	//REQUEST

@@ -32,11 +32,11 @@ public class RefDataController : MonoBehaviour {
 			String refdata = null;
 			if(Constants.ENCRYPTED)
 			{
-				refdata = CommonAPI.Decrypt(jsonFileController.readContent("SHREFDATA.txt"), "REFDATAKEY000000");
+				refdata = CommonAPI.Decrypt(jsonFileController.readContent(Constants.PATH_REF_DATA), "REFDATAKEY000000");
 			}
 			else
 			{
-				refdata = jsonFileController.readContent("SHREFDATA.txt");
+				refdata = jsonFileController.readContent(Constants.PATH_REF_DATA);
 			}
 			
 			ServerResponse refresponse = JsonMapper.ToObject<ServerResponse> (refdata);
@@ -211,11 +211,11 @@ public class RefDataController : MonoBehaviour {
 
 		if(Constants.ENCRYPTED)
 		{
-			jsonFileController.saveContent("SHREFDATA.txt", CommonAPI.Encrypt(JsonMapper.ToJson(aResponse), "REFDATAKEY000000"));
+			jsonFileController.saveContent(Constants.PATH_REF_DATA, CommonAPI.Encrypt(JsonMapper.ToJson(aResponse), "REFDATAKEY000000"));
 		}
 		else
 		{
-			jsonFileController.saveContent("SHREFDATA.txt", JsonMapper.ToJson(aResponse));
+			jsonFileController.saveContent(Constants.PATH_REF_DATA, JsonMapper.ToJson(aResponse));
 		}
 	}
 	
@@ -346,7 +346,7 @@ public class RefDataController : MonoBehaviour {
 			bool displayed = false;
 			if(data.isDisplayed == "1") displayed = true;
 			int regionnumber = int.Parse(refid);
-			string regiontext = ((int)regionnumber/1000).ToString() + "-" + ((int)regionnumber%1000).ToString();
+			string regiontext = (regionnumber/1000).ToString() + "-" + (regionnumber%1000).ToString();
 			AreaType areatype = CommonAPI.getAreaType(data.areaType);
 			
 			gamedata.addArea(refid, refid, areaname, identifierid, beforeareaid, nextareaid, 
@@ -657,14 +657,14 @@ public class RefDataController : MonoBehaviour {
 			SpiritProjectileType projectiletype = CommonAPI.getSpiritProjectileType(data.projectileType);
 			SpiritDamageType spiritdamagetype = CommonAPI.getSpiritDamageType(data.effect);
 			GemType gemtype = CommonAPI.getSpiritGemType(data.spiritType);
-			SpiritType materialRefType = CommonAPI.getSpiritTypeByRefId(refid);
+			SpiritType spiritType = CommonAPI.getSpiritTypeByRefId(refid);
 			
 			gamedata.addSpirit(refid, refid, name, skillname, attackdescription, 
 				backgroundstory, materialrefid, associatedarea, particles, spiritimage, 
 				sound, maxlevel, baseskilldamage, growthskilldamage, baseskillpercentage, 
 				growthskillpercentage, effectduration, growthskilleffectduration, radius, 
 				growthskillradius, enemieshit, growthskillenemieshit, targetlocation, 
-				chargemax, chargegrowth, orderref, projectiletype, spiritdamagetype, gemtype, materialRefType);
+				chargemax, chargegrowth, orderref, projectiletype, spiritdamagetype, gemtype, spiritType);
 		}
 	}
 	
@@ -765,10 +765,10 @@ public class RefDataController : MonoBehaviour {
 			CostType mountcosttype = CommonAPI.getCostType(data.mountCostType);
 			MountSkillType mountskilltype = CommonAPI.getMountSkillType(data.element);
 			RarityType raritytype = CommonAPI.getRarityType(data.mountRarity);
-			MountType currentMount = CommonAPI.getMountTypeByRefId(data.mountRefID);
+			MountType mountType = CommonAPI.getMountTypeByRefId(data.mountRefID);
 			
 			gamedata.addMount(refid, refid, mountname, skillname, minattack, maxattack, attackspeed, mountcost, 
-				mountorder, purchasable, mountcosttype, mountskilltype, raritytype, currentMount);
+				mountorder, purchasable, mountcosttype, mountskilltype, raritytype, mountType);
 		}
 	}
 	
@@ -793,10 +793,10 @@ public class RefDataController : MonoBehaviour {
 			CostType petcosttype = CommonAPI.getCostType(data.petCostType);
 			PetSkillType petskilltype = CommonAPI.getPetSkillType(data.skillType);
 			RarityType raritytype = CommonAPI.getRarityType(data.petRarity);
-			PetType currentPet = CommonAPI.getPetTypeByRefId(data.petRefID);
+			PetType petType = CommonAPI.getPetTypeByRefId(data.petRefID);
 			
 			gamedata.addPet(refid, refid, petname, petskillname, petanimation, petskilllevel, petskillmultiplier, 
-				boostqty, gemcount, petcost, petorder, purchasable, petcosttype, petskilltype, raritytype, currentPet);
+				boostqty, gemcount, petcost, petorder, purchasable, petcosttype, petskilltype, raritytype, petType);
 		}
 	}
 }

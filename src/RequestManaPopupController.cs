@@ -67,15 +67,15 @@ public class RequestManaPopupController : MonoBehaviour {
 			GameObject.Find("noMana_title").GetComponent<UILabel>().text = game.getGameData().getTextByRefId("requestMana01");
 			GameObject.Find("askManaButtonLabel").GetComponent<UILabel>().text = game.getGameData().getTextByRefId("requestMana06");
 		}
-		GameObject gg = GameObject.Find("askManaButton");
+		GameObject askManaButton = GameObject.Find("askManaButton");
 		
 		if(game.getPlayer().getSocialId() != "-1"){
-			gg.GetComponent<UIButton>().isEnabled = true;
-			gg.GetComponent<UIButton>().UpdateColor(true,true);
+			askManaButton.GetComponent<UIButton>().isEnabled = true;
+			askManaButton.GetComponent<UIButton>().UpdateColor(true,true);
 			
 		}else{
-			gg.GetComponent<UIButton>().isEnabled = false;
-			gg.GetComponent<UIButton>().UpdateColor(false,true);
+			askManaButton.GetComponent<UIButton>().isEnabled = false;
+			askManaButton.GetComponent<UIButton>().UpdateColor(false,true);
 			GameObject.Find("askManaButtonLabel").GetComponent<UILabel>().color = Color.grey;
 		}
 	}
@@ -122,14 +122,14 @@ public class RequestManaPopupController : MonoBehaviour {
 		
 		if( requestArray.Count > 20 )
 		{
-			List<string> requestArray2 = new List<string>();
+			List<string> randomRequestArray = new List<string>();
 			for(var i = 0; i<20; i++){
-				var randomIndex = (int)UnityEngine.Random.Range(0,requestArray.Count);
-				requestArray2.Add(requestArray[randomIndex]);
+				var randomIndex = UnityEngine.Random.Range(0,requestArray.Count);
+				randomRequestArray.Add(requestArray[randomIndex]);
 				requestArray.RemoveAt(randomIndex);
 				
 			}
-			requestArray = requestArray2;
+			requestArray = randomRequestArray;
 		}
 		
 		var excludedID = string.Join( ",", excludedArray.ToArray() );
@@ -170,8 +170,7 @@ public class RequestManaPopupController : MonoBehaviour {
 			url = url.Substring(url.IndexOf(searchToken) + 1);
 		}
 	
-		var noUserId = friendListed;
-		GameObject.Find("NetworkController").GetComponent<NetworkController>().sendRequestFriend(noUserId);
+		GameObject.Find("NetworkController").GetComponent<NetworkController>().sendRequestFriend(friendListed);
 	}
 	
 	

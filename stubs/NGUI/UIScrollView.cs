@@ -1,5 +1,5 @@
 // Stand-in for NGUI's (3.x) scrolling: UIScrollView, UIDragScrollView, UICenterOnChild, SpringPanel and UIGrid.
-// Nothing is dragged here (there is no touch screen), so no drag ends; layout is drawing only.
+// A drag is the start's `drag` command, which centres an item and ends the drag; layout is drawing only.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour

@@ -52,9 +52,9 @@ namespace UnityEngine
 			PlayerPrefs.load();
 		}
 
-		// builds the scene's objects, then wakes them all, so that each Awake finds the others
 		internal static bool sceneLoading;
 
+		// builds the scene's objects, then wakes them all, so that each Awake finds the others
 		public static void loadScene(Action aBuild)
 		{
 			sceneLoading = true;

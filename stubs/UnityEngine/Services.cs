@@ -31,7 +31,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
-	// the touch screen and the phone's keys; the start and the tests set them through Engine
+	// the touch screen and the phone's keys; the start and the tests set them with pressKey and touch
 	public static class Input
 	{
 		public static bool multiTouchEnabled;
