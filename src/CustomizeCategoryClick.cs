@@ -6,8 +6,8 @@ public class CustomizeCategoryClick : MonoBehaviour {
 	{
 		CustomizeController customizeController = GameObject.Find("CustomizeController").GetComponent<CustomizeController>();
 		int category = 0;
-		string val = gameObject.name.Substring(8);
-		switch(val)
+		string buttonName = gameObject.name.Substring(8);
+		switch(buttonName)
 		{
 			case "SuitButton":
 				category = 0;

@@ -355,8 +355,8 @@ public class CustomizeController : MonoBehaviour {
 
 	private void createPreviewAnimation(GameObject aAvatar, string aName, string aPath, string aRefId, Vector3 aPosition){
 		if(aRefId != string.Empty){
-			GameObject obj = commonScreenObject.createPrefab(aAvatar,aName + aRefId,aPath + aRefId + "/" + aRefId,aPosition,Vector3.one);
-			commonScreenObject.playAnimation(obj.GetComponentsInChildren<SmoothMoves.BoneAnimation>(true)[0],"Idle"); //the avatar may be hidden
+			GameObject previewObject = commonScreenObject.createPrefab(aAvatar,aName + aRefId,aPath + aRefId + "/" + aRefId,aPosition,Vector3.one);
+			commonScreenObject.playAnimation(previewObject.GetComponentsInChildren<SmoothMoves.BoneAnimation>(true)[0],"Idle"); //the avatar may be hidden
 		}
 	}
 

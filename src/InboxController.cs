@@ -47,32 +47,32 @@ public class InboxController : MonoBehaviour
 	{
 		disabledText = Color.grey;
 		enabledText = Color.white;
-		game = (Game)GameObject.Find("Game").GetComponent<Game>();
-		networkController = (NetworkController)GameObject.Find("NetworkController").GetComponent<NetworkController>();
-		commonScreenObject = (CommonScreenObject)GameObject.Find("CommonScreenObject").GetComponent<CommonScreenObject>();
-		viewController = (ViewController)GameObject.Find("ViewController").GetComponent<ViewController>();
-		dynamicDataController = (DynamicDataController)GameObject.Find("DynamicDataController").GetComponent<DynamicDataController>();
+		game = GameObject.Find("Game").GetComponent<Game>();
+		networkController = GameObject.Find("NetworkController").GetComponent<NetworkController>();
+		commonScreenObject = GameObject.Find("CommonScreenObject").GetComponent<CommonScreenObject>();
+		viewController = GameObject.Find("ViewController").GetComponent<ViewController>();
+		dynamicDataController = GameObject.Find("DynamicDataController").GetComponent<DynamicDataController>();
 		
-		collect_selector = (UISprite)GameObject.Find("collect_Selector").GetComponent<UISprite>();
-		help_selector = (UISprite)GameObject.Find("help_Selector").GetComponent<UISprite>();
-		system_selector = (UISprite)GameObject.Find("system_Selector").GetComponent<UISprite>();
-		inboxCollect_no = (GameObject)GameObject.Find("collect_number");
-		inboxHelp_no = (GameObject)GameObject.Find("help_number");
-		inboxSystem_no = (GameObject)GameObject.Find("system_number");
+		collect_selector = GameObject.Find("collect_Selector").GetComponent<UISprite>();
+		help_selector = GameObject.Find("help_Selector").GetComponent<UISprite>();
+		system_selector = GameObject.Find("system_Selector").GetComponent<UISprite>();
+		inboxCollect_no = GameObject.Find("collect_number");
+		inboxHelp_no = GameObject.Find("help_number");
+		inboxSystem_no = GameObject.Find("system_number");
 		inboxCollect_no.SetActive(false);
 		inboxHelp_no.SetActive(false);
 		inboxSystem_no.SetActive(false);
 		
-		collectCollider = (BoxCollider)GameObject.Find("inboxButton_1collect").GetComponent<BoxCollider>();
-		helpCollider = (BoxCollider)GameObject.Find("inboxButton_2help").GetComponent<BoxCollider>();
-		systemCollider = (BoxCollider)GameObject.Find("inboxButton_3system").GetComponent<BoxCollider>();
-		noMsgLabel = (UILabel)GameObject.Find("noMsgLabel").GetComponent<UILabel>();
-		inboxCollect_draggablePanel = (GameObject)GameObject.Find("inboxCollect_draggablePanel");
-		inboxHelp_draggablePanel = (GameObject)GameObject.Find("inboxHelp_draggablePanel");
-		inboxSystem_draggablePanel = (GameObject)GameObject.Find("inboxSystem_draggablePanel");
-		inbox_scrollBar = (UIScrollBar)GameObject.Find("inbox_scrollBar").GetComponent<UIScrollBar>();
-		scrollbar_bg = (GameObject)GameObject.Find("scrollbar_bg");
-		button_inboxClaimAll = (UIButton)GameObject.Find("inbox_ClaimAll").GetComponent<UIButton>();
+		collectCollider = GameObject.Find("inboxButton_1collect").GetComponent<BoxCollider>();
+		helpCollider = GameObject.Find("inboxButton_2help").GetComponent<BoxCollider>();
+		systemCollider = GameObject.Find("inboxButton_3system").GetComponent<BoxCollider>();
+		noMsgLabel = GameObject.Find("noMsgLabel").GetComponent<UILabel>();
+		inboxCollect_draggablePanel = GameObject.Find("inboxCollect_draggablePanel");
+		inboxHelp_draggablePanel = GameObject.Find("inboxHelp_draggablePanel");
+		inboxSystem_draggablePanel = GameObject.Find("inboxSystem_draggablePanel");
+		inbox_scrollBar = GameObject.Find("inbox_scrollBar").GetComponent<UIScrollBar>();
+		scrollbar_bg = GameObject.Find("scrollbar_bg");
+		button_inboxClaimAll = GameObject.Find("inbox_ClaimAll").GetComponent<UIButton>();
 		
 		GameObject.Find("inbox_title").GetComponent<UILabel>().text = game.getGameData().getTextByRefId("UIText107");
 		GameObject.Find("collect_Label").GetComponent<UILabel>().text = game.getGameData().getTextByRefId("inboxText02");
@@ -280,10 +280,10 @@ public class InboxController : MonoBehaviour
 			int counter = 0;
 			foreach (JSON child in InboxSystemList) {
 				CommonAPI.debug("JSON"+counter+": "+child);
-				GameObject inbox_help = commonScreenObject.createPrefab(inboxSystem_draggablePanel.GetComponentInChildren<UIGrid>().gameObject, "inbox_system"+counter, "Prefab/Popup/Inbox/inbox_system", Vector3.zero, Vector3.one);
-				inbox_help.GetComponent<InboxSystemScript>().setSystemContent(child, counter, wickhamProfile);
+				GameObject inbox_system = commonScreenObject.createPrefab(inboxSystem_draggablePanel.GetComponentInChildren<UIGrid>().gameObject, "inbox_system"+counter, "Prefab/Popup/Inbox/inbox_system", Vector3.zero, Vector3.one);
+				inbox_system.GetComponent<InboxSystemScript>().setSystemContent(child, counter, wickhamProfile);
 				
-				systemGameobjects.Add(inbox_help);
+				systemGameobjects.Add(inbox_system);
 				counter++;
 			}
 			inboxSystem_draggablePanel.GetComponentInChildren<UIGrid>().Reposition();
@@ -512,14 +512,14 @@ public class InboxController : MonoBehaviour
 							claimOneString = game.getGameData().getTextByRefId("inboxSuccessMsg03").Replace("[type]",suit.getSuitName());
 							break;
 						case "MOUNT": 
-							JSON jsonType = jsonValue.ToJSON("Mount");
+							JSON jsonMount = jsonValue.ToJSON("Mount");
 							List<ServerDynMount> mountsList = new List<ServerDynMount>();
-							ServerDynMount tmpSuit2 = JsonMapper.ToObject<ServerDynMount>(jsonType.serialized);
-							mountsList.Add(tmpSuit2);
+							ServerDynMount tmpMount = JsonMapper.ToObject<ServerDynMount>(jsonMount.serialized);
+							mountsList.Add(tmpMount);
 							
 							dynamicDataController.processDynamicMount(mountsList);
 							
-							Mount mount = game.getGameData().getMountByRefId(jsonType.ToString("mountRefID"));
+							Mount mount = game.getGameData().getMountByRefId(jsonMount.ToString("mountRefID"));
 							
 							CommonAPI.debug("mount name: "+mount.getMountName());
 							
@@ -528,8 +528,8 @@ public class InboxController : MonoBehaviour
 						case "PET": 
 							JSON jsonPet = jsonValue.ToJSON("Pet");
 							List<ServerDynPet> petsList = new List<ServerDynPet>();
-							ServerDynPet tmpSuit3 = JsonMapper.ToObject<ServerDynPet>(jsonPet.serialized);
-							petsList.Add(tmpSuit3);
+							ServerDynPet tmpPet = JsonMapper.ToObject<ServerDynPet>(jsonPet.serialized);
+							petsList.Add(tmpPet);
 							
 							dynamicDataController.processDynamicPet(petsList);
 							

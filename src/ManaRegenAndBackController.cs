@@ -71,16 +71,16 @@ public class ManaRegenAndBackController : MonoBehaviour {
 	}
 	
 	public void setPlayerData(JSON js) {
-		JSON js2 = new JSON();
-		js2.serialized = js.ToJSON("value").serialized;
-		JSON jPlayer = js2.ToJSON("Player");
+		JSON jValue = new JSON();
+		jValue.serialized = js.ToJSON("value").serialized;
+		JSON jPlayer = jValue.ToJSON("Player");
 
 		game.getPlayer().setMana(Convert.ToInt32(jPlayer.ToString("mana")));
 		game.getPlayer().setLastManaUpdateTime(jPlayer.ToString("lastManaUpdateTime"));
 		
 		serverTime = DateTime.Parse(jPlayer.ToString("serverTime"));
-		if (js2.fields.ContainsKey("LocalNotification")) {
-			localNoti = DateTime.Parse(js2.ToString("LocalNotification"));
+		if (jValue.fields.ContainsKey("LocalNotification")) {
+			localNoti = DateTime.Parse(jValue.ToString("LocalNotification"));
 		}
 		
 		if(game.getPlayer().getMana() < MAX_ENERGY_REGEN) {

@@ -22,27 +22,27 @@ public class MedalPopUpController : MonoBehaviour {
 		GameData gameData = game.getGameData();
 		
 		GameObject titleLabelGo = GameObject.Find("MedalPopUpTitleLbl");
-		UILabel titleLabelLabel = titleLabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel titleLabelLabel = titleLabelGo.GetComponent<UILabel>();
 		titleLabelLabel.text = gameData.getTextByRefId("UIText161");
 		
 		GameObject title2LabelGo = GameObject.Find("MedalPopUpContentTitleLbl");
-		UILabel title2LabelLabel = title2LabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel title2LabelLabel = title2LabelGo.GetComponent<UILabel>();
 		title2LabelLabel.text = gameData.getTextByRefId("UIText162");
 
 		GameObject contentPhraseLabelGo = GameObject.Find("MedalPopUpContentPhraseLbl");
-		UILabel contentPhraseLabelLabel = contentPhraseLabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel contentPhraseLabelLabel = contentPhraseLabelGo.GetComponent<UILabel>();
 		contentPhraseLabelLabel.text = gameData.getTextByRefId("UIText163");
 
 		GameObject contentEventLabelGo = GameObject.Find("MedalPopUpContentEventLbl");
-		UILabel contentEventLabelLabel = contentEventLabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel contentEventLabelLabel = contentEventLabelGo.GetComponent<UILabel>();
 		contentEventLabelLabel.text = gameData.getTextByRefId("UIText164");
 
 		GameObject contentPhrase2LabelGo = GameObject.Find("MedalPopUpContentPhrase2Lbl");
-		UILabel contentPhrase2LabelLabel = contentPhrase2LabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel contentPhrase2LabelLabel = contentPhrase2LabelGo.GetComponent<UILabel>();
 		contentPhrase2LabelLabel.text = gameData.getTextByRefId("UIText165");
 		
 		GameObject contentMysteryBoxLabelGo = GameObject.Find("MedalPopUpContentMysteryBoxLbl");
-		UILabel contentMysteryBoxLabelLabel = contentMysteryBoxLabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel contentMysteryBoxLabelLabel = contentMysteryBoxLabelGo.GetComponent<UILabel>();
 		contentMysteryBoxLabelLabel.text = gameData.getTextByRefId("UIText166");
 	}
 	

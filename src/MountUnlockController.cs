@@ -26,18 +26,18 @@ public class MountUnlockController : MonoBehaviour {
 		GameData gameData = game.getGameData();
 		
 		GameObject titleLabelGo = GameObject.Find("PopUpUnlockMountTitleLbl");
-		UILabel titleLabelLabel = titleLabelGo.GetComponent<UILabel>() as UILabel;
+		UILabel titleLabelLabel = titleLabelGo.GetComponent<UILabel>();
 		titleLabelLabel.text = gameData.getTextByRefId("UIText149");
 	}
 
 	public void updateScreenMount(Mount aMount) {
 		
 		GameObject mountImageGo = GameObject.Find("PopUpUnlockMountImage");
-		UITexture mountImageTexture = mountImageGo.GetComponent<UITexture>() as UITexture;
-		mountImageTexture.mainTexture = (Texture)commonScreenObject.loadTexture("Texture/MountPortrait/" + aMount.getMountRefId());
+		UITexture mountImageTexture = mountImageGo.GetComponent<UITexture>();
+		mountImageTexture.mainTexture = commonScreenObject.loadTexture("Texture/MountPortrait/" + aMount.getMountRefId());
 		
 		GameObject mountNameGo = GameObject.Find("PopUpUnlockMountNameLbl");
-		UILabel mountNameLabel = mountNameGo.GetComponent<UILabel>() as UILabel;
+		UILabel mountNameLabel = mountNameGo.GetComponent<UILabel>();
 		mountNameLabel.text = aMount.getMountName().ToUpper();
 		
 		Invoke("destroyScreen",3.0f);

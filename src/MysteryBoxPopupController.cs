@@ -67,7 +67,7 @@ public class MysteryBoxPopupController : MonoBehaviour
 		
 		itemContentglow = GameObject.Find("itemContentGlow");
 		
-		popupFrameCollider = GameObject.Find("mysteryPopupFrame").GetComponent<BoxCollider>() as BoxCollider;
+		popupFrameCollider = GameObject.Find("mysteryPopupFrame").GetComponent<BoxCollider>();
 		#endregion
 		
 		#region Helper Functions

@@ -208,9 +208,9 @@ public class PowerUpSelectController : MonoBehaviour
 		int d										= 0;
 		foreach(PowerUp powerUp in powerUpArray)
 		{
-			foreach(PowerUp powerUp2 in playerPowerUpArray)
+			foreach(PowerUp playerPowerUp in playerPowerUpArray)
 			{
-				if(powerUp.getPowerUpRefId() == powerUp2.getPowerUpRefId())
+				if(powerUp.getPowerUpRefId() == playerPowerUp.getPowerUpRefId())
 				{
 					playerPowerUpIndexArray.Add(d);
 					break;

@@ -65,9 +65,9 @@ public class PromoCodePopupController : MonoBehaviour
 	{
 		if(promoCode!=string.Empty)
 		{
-			string email 	= escapeString("Promo Code");
-			string subject 	= escapeString(game.getGameData().getTextByRefId("promo07")+" "+promoCode+" "+game.getGameData().getTextByRefId("promo08")+" "+pinCode);
-			Application.OpenURL("mailto:?subject=" + email+ "&body=" + subject);
+			string subject 	= escapeString("Promo Code");
+			string body 	= escapeString(game.getGameData().getTextByRefId("promo07")+" "+promoCode+" "+game.getGameData().getTextByRefId("promo08")+" "+pinCode);
+			Application.OpenURL("mailto:?subject=" + subject+ "&body=" + body);
 		}
 	}
 	

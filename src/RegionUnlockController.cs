@@ -36,13 +36,13 @@ public class RegionUnlockController : MonoBehaviour {
 	
 	public void updateScreenSuit(Suit aSuit)
 	{
-		GameObject childObject = GameObject.Find("PopUpUnlockSuitImage");
-		UITexture childLabel = childObject.GetComponent<UITexture>();
-		childLabel.mainTexture = commonScreenObject.loadTexture("Texture/Suit/" + aSuit.getSuitRefId());	
+		GameObject imageObject = GameObject.Find("PopUpUnlockSuitImage");
+		UITexture imageTexture = imageObject.GetComponent<UITexture>();
+		imageTexture.mainTexture = commonScreenObject.loadTexture("Texture/Suit/" + aSuit.getSuitRefId());	
 
-		GameObject childObject2 = GameObject.Find("PopUpUnlockSuitNameLbl");
-		UILabel childLabel2 = childObject2.GetComponent<UILabel>();
-		childLabel2.text = aSuit.getSuitName().ToUpper();	
+		GameObject nameObject = GameObject.Find("PopUpUnlockSuitNameLbl");
+		UILabel nameLabel = nameObject.GetComponent<UILabel>();
+		nameLabel.text = aSuit.getSuitName().ToUpper();	
 		
 		Invoke("destroyScreen", 5.0f);
 	}

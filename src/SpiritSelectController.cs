@@ -481,7 +481,7 @@ public class SpiritSelectController : MonoBehaviour {
 
         audioController.playButtonAudio();
         ViewController viewController = GameObject.Find("ViewController").
-                                            GetComponent<ViewController>() as ViewController;
+                                            GetComponent<ViewController>();
         viewController.startSpiritUpgrade(selectedSpiritIndex);
     }
 

@@ -67,7 +67,7 @@ public class SpiritUnlockController : MonoBehaviour {
 
     private void destroyScreen() {
         ViewController viewController = GameObject.Find("ViewController").
-                                            GetComponent<ViewController>() as ViewController;
+                                            GetComponent<ViewController>();
         viewController.startUnlockPopUp();
     }
 }

@@ -568,8 +568,8 @@ public class SpiritUpgradeController : MonoBehaviour {
 				commonScreenObject.destroyPrefabImmediate (materialObject);
 				materialObjectArray.RemoveAt (0);
 				
-				int zelCost = reducedCostArray[0];
-				animateZelCost += zelCost;
+				int reducedCost = reducedCostArray[0];
+				animateZelCost += reducedCost;
 				
 				reducedCostArray.RemoveAt (0);
 			}

@@ -54,7 +54,7 @@ public class StageSelectController : MonoBehaviour {
 		//stage select play button
 		GameObject stageSelectPlayButton = GameObject.Find ("MissionDetailPlayBg");
 		UITexture stageSelectPlayButtonTexture = stageSelectPlayButton.GetComponent<UITexture> ();
-		stageSelectPlayButtonTexture.mainTexture = (Texture)commonScreenObject.loadTexture("Texture/Customize/" + CommonAPI.getTexturePrefix(Constants.LANGUAGE) + "_play_button");
+		stageSelectPlayButtonTexture.mainTexture = commonScreenObject.loadTexture("Texture/Customize/" + CommonAPI.getTexturePrefix(Constants.LANGUAGE) + "_play_button");
 		
 	}
 	
@@ -150,13 +150,13 @@ public class StageSelectController : MonoBehaviour {
 	//update screen region
 	private void updateScreenRegion(Vector3 aPosition, int aSelectedIndex){
 		
-		GameObject missionRegionGrid = GameObject.Find ("MissionRegionScrollView");
+		GameObject missionRegionScrollView = GameObject.Find ("MissionRegionScrollView");
 		
-		if (missionRegionGrid != null) {
+		if (missionRegionScrollView != null) {
 			
-			UIDragScrollView uiDragView = missionRegionGrid.GetComponent<UIDragScrollView>();
+			UIDragScrollView uiDragView = missionRegionScrollView.GetComponent<UIDragScrollView>();
 			
-			SpringPanel.Begin (missionRegionGrid, -aPosition, 8.0f);	
+			SpringPanel.Begin (missionRegionScrollView, -aPosition, 8.0f);	
 		}
 		
 		int regionIndex = 0;
@@ -361,7 +361,7 @@ public class StageSelectController : MonoBehaviour {
 				//only maximum 5 object
 				if( index < 5 ){
 					
-					startPosX = startPosX += 120;
+					startPosX += 120;
 					GameObject newAreaButton = commonScreenObject.createPrefab(panelObject, "MissionArea"+index, "Prefab/StageSelect/MissionAreaButton", new Vector3(startPosX, startPosY, 0), Vector3.one );
 					
 					UIButton newButtonUIButton = newAreaButton.GetComponent<UIButton>();
@@ -446,15 +446,15 @@ public class StageSelectController : MonoBehaviour {
 		int index = 0;
 		foreach(GameObject loopAreaButton in areaObjectArray){
 			
-			UISprite loopAreaButtonUIButton = loopAreaButton.GetComponentInChildren<UISprite>();
+			UISprite loopAreaButtonUISprite = loopAreaButton.GetComponentInChildren<UISprite>();
 			
 			if( index == aIndex ){
 				//selected
-				loopAreaButtonUIButton.spriteName = "subarea-plate-selected";
+				loopAreaButtonUISprite.spriteName = "subarea-plate-selected";
 				
 			}else{
 				//not selected
-				loopAreaButtonUIButton.spriteName = "subarea-plate";
+				loopAreaButtonUISprite.spriteName = "subarea-plate";
 				
 			}
 			

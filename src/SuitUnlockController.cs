@@ -34,7 +34,7 @@ public class SuitUnlockController : MonoBehaviour {
     {
         GameObject SuitImageGO = GameObject.Find("PopUpUnlockSuitImage");
         UITexture SuitImageTxr = (UITexture)SuitImageGO.GetComponent(typeof(UITexture));
-        SuitImageTxr.mainTexture = (Texture)commonScreenObject.loadTexture("Texture/Suit/" + aSuit.getSuitRefId());
+        SuitImageTxr.mainTexture = commonScreenObject.loadTexture("Texture/Suit/" + aSuit.getSuitRefId());
 
         GameObject SuitNameGO = GameObject.Find("PopUpUnlockSuitNameLbl");
         UILabel SuitNameLbl = (UILabel)SuitNameGO.GetComponent(typeof(UILabel));

@@ -282,14 +282,14 @@ public class ViewController : MonoBehaviour {
 	//SPIRIT SELECT
 	//------------------------------------------------------------------------------------------------------
 	public void startSpiritSelect(GemType aType){
-		GameObject customizeController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"SpiritSelectController","Prefab/Controller/SpiritSelectController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		GameObject spiritSelectController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"SpiritSelectController","Prefab/Controller/SpiritSelectController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		GameObject anchor = GameObject.Find("Anchor_back");
 		commonScreenObject.createPrefab(anchor,"Panel_SpiritSelect","Prefab/SpiritSelect/Panel_SpiritSelect",new Vector3(0,45,0),new Vector3(1.15f,1.15f,1f));
 		commonScreenObject.createPrefab(anchor,"Panel_SpiritSelectCategory","Prefab/SpiritSelect/Panel_SpiritSelectCategory",new Vector3(0,227,0),new Vector3(1.15f,1.15f,1f));
 		commonScreenObject.createPrefab(anchor,"Panel_SpiritSelectDetail","Prefab/SpiritSelect/Panel_SpiritSelectDetail",new Vector3(0,-275,0),new Vector3(1.15f,1.15f,1f));
 		commonScreenObject.createPrefab(anchor,"Panel_SpiritSelectItem","Prefab/SpiritSelect/Panel_SpiritSelectItem",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		
-		SpiritSelectController controller = customizeController.GetComponent<SpiritSelectController>();
+		SpiritSelectController controller = spiritSelectController.GetComponent<SpiritSelectController>();
 		controller.createScreenInfo();
 		controller.updateScreenSpirit(aType);
 		
@@ -421,7 +421,7 @@ public class ViewController : MonoBehaviour {
 	//STAGE SELECT
 	//------------------------------------------------------------------------------------------------------
 	public void startStageSelect(){
-		GameObject customizeController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"StageSelectController","Prefab/Controller/StageSelectController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		GameObject stageSelectController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"StageSelectController","Prefab/Controller/StageSelectController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		GameObject anchor = GameObject.Find("Anchor_back");
 		commonScreenObject.createPrefab(anchor,"Panel_Mission","Prefab/StageSelect/Panel_Mission",new Vector3(-170,-35,0),new Vector3(1.15f,1.15f,1f));
 		commonScreenObject.createPrefab(anchor,"Panel_MissionRegion","Prefab/StageSelect/Panel_MissionRegion",new Vector3(-170,120,0),new Vector3(1f,1f,1f));
@@ -919,8 +919,8 @@ public class ViewController : MonoBehaviour {
 		GameObject unlockController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"SpiritUnlockController","Prefab/Controller/SpiritUnlockController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		showBlackMaskPopUp();
 		GameObject anchor = GameObject.Find("Anchor_back");
-		GameObject panelPopUpUnlockSuit = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockSpirit","Prefab/Popup/Unlock/Panel_PopUpUnlockSpirit",new Vector3(0,0,0),new Vector3(1f,1f,1f));
-		TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockSpirit = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockSpirit","Prefab/Popup/Unlock/Panel_PopUpUnlockSpirit",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		TweenPosition tween = panelPopUpUnlockSpirit.GetComponent<TweenPosition>();
 		commonScreenObject.tweenPosition(tween,new Vector3(0,offsetY,0),new Vector3(0,0,0),0.5f);
 		
 		SpiritUnlockController controller = unlockController.GetComponent<SpiritUnlockController>();
@@ -928,9 +928,9 @@ public class ViewController : MonoBehaviour {
 	}
 	
 	public void destroyUnlockSpiritPopUp(){
-		GameObject panelPopUpUnlockSuit = GameObject.Find("Panel_PopUpUnlockSpirit");
-		if(panelPopUpUnlockSuit != null){
-			TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockSpirit = GameObject.Find("Panel_PopUpUnlockSpirit");
+		if(panelPopUpUnlockSpirit != null){
+			TweenPosition tween = panelPopUpUnlockSpirit.GetComponent<TweenPosition>();
 			commonScreenObject.tweenPosition(tween,new Vector3(0,0,0),new Vector3(0,offsetY,0),0.5f,gameObject,"destroyUnlockSpiritPopUpComplete");
 			hideBlackMaskPopUp();
 		}
@@ -941,8 +941,8 @@ public class ViewController : MonoBehaviour {
 		GameObject unlockController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"MountUnlockController","Prefab/Controller/MountUnlockController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		showBlackMaskPopUp();
 		GameObject anchor = GameObject.Find("Anchor_back");
-		GameObject panelPopUpUnlockSuit = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockMount","Prefab/Popup/Unlock/Panel_PopUpUnlockMount",new Vector3(0,0,0),new Vector3(1f,1f,1f));
-		TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockMount = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockMount","Prefab/Popup/Unlock/Panel_PopUpUnlockMount",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		TweenPosition tween = panelPopUpUnlockMount.GetComponent<TweenPosition>();
 		commonScreenObject.tweenPosition(tween,new Vector3(0,offsetY,0),new Vector3(0,0,0),0.5f);
 		
 		MountUnlockController controller = unlockController.GetComponent<MountUnlockController>();
@@ -951,9 +951,9 @@ public class ViewController : MonoBehaviour {
 	}
 	
 	public void destroyUnlockMountPopUp(){
-		GameObject panelPopUpUnlockSuit = GameObject.Find("Panel_PopUpUnlockMount");
-		if(panelPopUpUnlockSuit != null){
-			TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockMount = GameObject.Find("Panel_PopUpUnlockMount");
+		if(panelPopUpUnlockMount != null){
+			TweenPosition tween = panelPopUpUnlockMount.GetComponent<TweenPosition>();
 			commonScreenObject.tweenPosition(tween,new Vector3(0,0,0),new Vector3(0,offsetY,0),0.5f,gameObject,"destroyUnlockMountPopUpComplete");
 			hideBlackMaskPopUp();
 			showPreviewAnimation();
@@ -965,8 +965,8 @@ public class ViewController : MonoBehaviour {
 		GameObject unlockController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"PetUnlockController","Prefab/Controller/PetUnlockController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		showBlackMaskPopUp();
 		GameObject anchor = GameObject.Find("Anchor_back");
-		GameObject panelPopUpUnlockSuit = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockPet","Prefab/Popup/Unlock/Panel_PopUpUnlockPet",new Vector3(0,0,0),new Vector3(1f,1f,1f));
-		TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockPet = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockPet","Prefab/Popup/Unlock/Panel_PopUpUnlockPet",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		TweenPosition tween = panelPopUpUnlockPet.GetComponent<TweenPosition>();
 		commonScreenObject.tweenPosition(tween,new Vector3(0,offsetY,0),new Vector3(0,0,0),0.5f);
 		
 		PetUnlockController controller = unlockController.GetComponent<PetUnlockController>();
@@ -975,9 +975,9 @@ public class ViewController : MonoBehaviour {
 	}
 	
 	public void destroyUnlockPetPopUp(){
-		GameObject panelPopUpUnlockSuit = GameObject.Find("Panel_PopUpUnlockPet");
-		if(panelPopUpUnlockSuit != null){
-			TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockPet = GameObject.Find("Panel_PopUpUnlockPet");
+		if(panelPopUpUnlockPet != null){
+			TweenPosition tween = panelPopUpUnlockPet.GetComponent<TweenPosition>();
 			commonScreenObject.tweenPosition(tween,new Vector3(0,0,0),new Vector3(0,offsetY,0),0.5f,gameObject,"destroyUnlockPetPopUpComplete");
 			hideBlackMaskPopUp();
 			showPreviewAnimation();
@@ -1009,8 +1009,8 @@ public class ViewController : MonoBehaviour {
 		GameObject unlockController = commonScreenObject.createPrefab(GameObject.Find("Panel_Manager"),"IslandUnlockController","Prefab/Controller/IslandUnlockController",new Vector3(0,0,0),new Vector3(1f,1f,1f));
 		showBlackMaskPopUp();
 		GameObject anchor = GameObject.Find("Anchor_back");
-		GameObject panelPopUpUnlockSuit = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockIsland","Prefab/Popup/Unlock/Panel_PopUpUnlockIsland",new Vector3(0,0,0),new Vector3(1f,1f,1f));
-		TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockIsland = commonScreenObject.createPrefab(anchor,"Panel_PopUpUnlockIsland","Prefab/Popup/Unlock/Panel_PopUpUnlockIsland",new Vector3(0,0,0),new Vector3(1f,1f,1f));
+		TweenPosition tween = panelPopUpUnlockIsland.GetComponent<TweenPosition>();
 		commonScreenObject.tweenPosition(tween,new Vector3(0,offsetY,0),new Vector3(0,0,0),0.5f);
 		
 		IslandUnlockController controller = unlockController.GetComponent<IslandUnlockController>();
@@ -1019,9 +1019,9 @@ public class ViewController : MonoBehaviour {
 	}
 	
 	public void destroyUnlockIslandPopUp(){
-		GameObject panelPopUpUnlockSuit = GameObject.Find("Panel_PopUpUnlockIsland");
-		if(panelPopUpUnlockSuit != null){
-			TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelPopUpUnlockIsland = GameObject.Find("Panel_PopUpUnlockIsland");
+		if(panelPopUpUnlockIsland != null){
+			TweenPosition tween = panelPopUpUnlockIsland.GetComponent<TweenPosition>();
 			commonScreenObject.tweenPosition(tween,new Vector3(0,0,0),new Vector3(0,offsetY,0),0.5f,gameObject,"destroyUnlockIslandPopUpComplete");
 			hideBlackMaskPopUp();
 			showPreviewAnimation();
@@ -1042,9 +1042,9 @@ public class ViewController : MonoBehaviour {
 	}
 	
 	public void destroyQuestClaimPopUp(){
-		GameObject panelPopUpUnlockSuit = GameObject.Find("Panel_PopUpCompleteQuest");
-		if(panelPopUpUnlockSuit != null){
-			TweenPosition tween = panelPopUpUnlockSuit.GetComponent<TweenPosition>();
+		GameObject panelCompleteQuest = GameObject.Find("Panel_PopUpCompleteQuest");
+		if(panelCompleteQuest != null){
+			TweenPosition tween = panelCompleteQuest.GetComponent<TweenPosition>();
 			commonScreenObject.tweenPosition(tween,new Vector3(0,0,0),new Vector3(0,offsetY,0),0.5f,gameObject,"destroyCompleteQuestComplete");
 			hideBlackMaskPopUp();
 		}
