@@ -165,30 +165,30 @@ public class BattleVineController : MonoBehaviour
                     if (Input.GetMouseButton(0) && playerTouch != null)
                     {
                         Ray ray = cam.camera.ScreenPointToRay(Input.mousePosition);
-                        Vector3 ButtonPos12 = ray.GetPoint(0.5f);
-                        ButtonPos12.x *= scaleMult;
-                        ButtonPos12.y *= scaleMult;
-                        ButtonPos12.z = -1;
+                        Vector3 touchPosition = ray.GetPoint(0.5f);
+                        touchPosition.x *= scaleMult;
+                        touchPosition.y *= scaleMult;
+                        touchPosition.z = -1;
 
-                        playerTouch.transform.localPosition = ButtonPos12;
+                        playerTouch.transform.localPosition = touchPosition;
                         float tempX;
                         float tempY;
 
-                        if (ButtonPos12.x >= startpoint.x)
-                            tempX = ButtonPos12.x - startpoint.x;
+                        if (touchPosition.x >= startpoint.x)
+                            tempX = touchPosition.x - startpoint.x;
                         else
-                            tempX = startpoint.x - ButtonPos12.x;
+                            tempX = startpoint.x - touchPosition.x;
 
-                        if (ButtonPos12.y >= startpoint.y)
-                            tempY = ButtonPos12.y - startpoint.y;
+                        if (touchPosition.y >= startpoint.y)
+                            tempY = touchPosition.y - startpoint.y;
                         else
-                            tempY = startpoint.y - ButtonPos12.y;
+                            tempY = startpoint.y - touchPosition.y;
 
                         if (tempX > distanceZone || tempY > distanceZone)
                         {
                             audioController.playVineCutAudio();
-                            startpoint.x = ButtonPos12.x;
-                            startpoint.y = ButtonPos12.y;
+                            startpoint.x = touchPosition.x;
+                            startpoint.y = touchPosition.y;
 
                             noOfSwipe--;
 

@@ -7,12 +7,12 @@ public class TriggeredTutorialOverlayClickScript : MonoBehaviour
 
 	void Awake()
 	{
-		enabled = false;
+		tapEnabled = false;
 	}//-----------------------------------------------------------------
 	
 	private void OnClick()
 	{
-		if(enabled)
+		if(tapEnabled)
 		{
 			switch (tutType)
 			{
@@ -45,7 +45,7 @@ public class TriggeredTutorialOverlayClickScript : MonoBehaviour
 	public void startTimer(TriggeredTutorialType aTutType)
 	{
 		tutType = aTutType;
-		enabled = false;
+		tapEnabled = false;
 
 		StartCoroutine("delayTapToContinue");
 	}//-----------------------------------------------------------------
@@ -57,7 +57,7 @@ public class TriggeredTutorialOverlayClickScript : MonoBehaviour
 	private IEnumerator delayTapToContinue()
 	{
 		yield return new WaitForSeconds(Constants.TUTWAIT_DURATION);
-		enabled = true;
+		tapEnabled = true;
 	}//-----------------------------------------------------------------
 	
 #endregion
@@ -65,7 +65,7 @@ public class TriggeredTutorialOverlayClickScript : MonoBehaviour
 #region MEMBER VARIABLES
 
 	private TriggeredTutorialType	tutType;
-	private bool		enabled;
+	private bool		tapEnabled;
 
 #endregion	
 }//END CLASS
